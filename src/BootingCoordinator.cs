@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// MonoBehaviour with no members; attaching it changes no behaviour.
+/// </summary>
+public class BootingCoordinator : MonoBehaviour
+{
+}

@@ -1,0 +1,8 @@
+using System;
+
+/// <summary>
+/// Carries no data; subscribers can only learn that the event was raised.
+/// </summary>
+public class CalibrationEventArgs : EventArgs
+{
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ComponentHandler<ComponentType> : MonoBehaviour where ComponentType : Component
+{
+
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ComponentHandlerController<ComponentType> : MonoBehaviour where ComponentType : Component
+{
+				
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Fixes the coordinated component type to DifficultyConfiguration and adds nothing.
+/// </summary>
+public class DifficultyLoaderHandlerCoordinator : LoaderHandlerCoordinator<DifficultyConfiguration>
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members; it adds nothing beyond a plain MonoBehaviour.
+/// </summary>
+public class GameplayCoordinator : MonoBehaviour
+{
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Wind and turbulence parameters for one weather setup, kept with the simulation settings.
+/// </summary>
+[System.Serializable]
+public class WeatherConfiguration
+{
+    public float windZoneBottom;
+    public float windZoneTop;
+    public float windMagnitude;
+    public float turbulenceMagnitude;
+    public float turbulenceDelay;
+    public float turbulenceDuration;
+}
