@@ -1,0 +1,19 @@
+public enum InGameMessageSet
+{
+    AlertAltitudeFailure,
+    AlertEngineFailure,
+    AlertFlapsFailure,
+    AlertGearFailure,
+    AlertPathFailure,
+    AlertPitchFailure,
+    AlertRollFailure,
+    AlertWindFailure,
+    MsgFlapsReady,
+    MsgGearReady,
+    OrderEmergencyTakeOff,
+    OrderFlapsOut,
+    OrderFollowFlightPath,
+    OrderGearDown,
+    OrderReturnToFlightPath,
+    OrderUseReverseToStop
+}
