@@ -11,6 +11,11 @@ namespace Example
         {
             Resources.Register("Prefabs/Configs/InGameConfigs", Prefab("InGameConfigs", typeof(PlayerPrefsConfigController)));
             Resources.Register(SavedGamesHelper.PrefabName, Prefab(SavedGamesHelper.PrefabName, typeof(SavedGamesHelper)));
+            foreach (System.Type singleton in new[] { typeof(MissionPackStatisticsController), typeof(MissionBuildingController),
+                typeof(PlayerStatisticsController), typeof(GameplayStatusController), typeof(AudioController), typeof(TimeRef) })
+            {
+                Resources.Register("Prefabs/" + singleton.Name, Prefab(singleton.Name, singleton));
+            }
         }
 
         static GameObject Prefab(string name, params System.Type[] components)

@@ -12,4 +12,6 @@ public class WeatherConfiguration
     public float turbulenceMagnitude;
     public float turbulenceDelay;
     public float turbulenceDuration;
+    /// <summary>The name of the weather's icon set on the mission board.</summary>
+    public string WeatherIconSetName;
 }

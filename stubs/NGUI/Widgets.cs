@@ -80,10 +80,23 @@ public class UISpriteData
     public int height;
 }
 
+/// <summary>An atlas of sprites; there is no art, so it only has a name.</summary>
+public class UIAtlas : MonoBehaviour
+{
+}
+
 public class UISprite : UIWidget
 {
     [SerializeField]
     string mSpriteName = string.Empty;
+    [SerializeField]
+    UIAtlas mAtlas;
+
+    public UIAtlas atlas
+    {
+        get { return mAtlas; }
+        set { mAtlas = value; }
+    }
 
     public string spriteName
     {

@@ -153,6 +153,18 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>
+    /// Public fields of a [Serializable] class to JSON and back, handing on to System.Text.Json.
+    /// </summary>
+    public static class JsonUtility
+    {
+        static readonly System.Text.Json.JsonSerializerOptions options = new System.Text.Json.JsonSerializerOptions { IncludeFields = true };
+
+        public static string ToJson(object obj) { return System.Text.Json.JsonSerializer.Serialize(obj, obj.GetType(), options); }
+
+        public static T FromJson<T>(string json) { return System.Text.Json.JsonSerializer.Deserialize<T>(json, options); }
+    }
+
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute { }
 

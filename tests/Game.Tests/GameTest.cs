@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -18,6 +19,22 @@ namespace Game.Tests
             EngineHost.ThrowExceptions = true;
             EngineHost.PrintLog = false;
             Random.InitState(7);
+            ForgetServiceStandIns();
+        }
+
+        // The service stand-ins are plain singletons that outlive the engine's objects: each test
+        // gets new ones, with the network reachable.
+        static void ForgetServiceStandIns()
+        {
+            foreach (System.Type type in typeof(SavedGamesHelper).Assembly.GetTypes())
+            {
+                if (typeof(Object).IsAssignableFrom(type)) continue;
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+                {
+                    if (field.FieldType == type && !field.IsInitOnly) field.SetValue(null, null);
+                }
+            }
+            ConnectionUtilities.InternetReachable = true;
         }
 
         protected static void Load(string scene) { Program.Load(scene); }

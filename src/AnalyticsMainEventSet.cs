@@ -1,0 +1,11 @@
+public enum AnalyticsMainEventSet
+{
+    FirstTimeEvent,
+    Pilot,
+    Rating,
+    Scenery,
+    SceneryExtra,
+    Scenery_,
+    Scenery_Tutorial,
+    Tutorial
+}

@@ -1,0 +1,5 @@
+public enum AnalyticsMinorFirstTimeEventEventSet
+{
+    PerfectLanding,
+    ReplayShare
+}

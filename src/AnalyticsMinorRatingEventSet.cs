@@ -1,0 +1,6 @@
+public enum AnalyticsMinorRatingEventSet
+{
+    OK,
+    Later,
+    No
+}

@@ -1,0 +1,5 @@
+public enum AnalyticsMinorTutorialEventSet
+{
+    StartFlight,
+    Results2
+}

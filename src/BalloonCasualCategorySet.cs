@@ -1,0 +1,6 @@
+public enum BalloonCasualCategorySet
+{
+    Generic,
+    Angry,
+    Unhappy
+}

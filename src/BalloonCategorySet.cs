@@ -1,0 +1,6 @@
+public enum BalloonCategorySet
+{
+    Casual,
+    Disaster,
+    Saved
+}

@@ -1,0 +1,9 @@
+public enum DriverClassSet
+{
+    Novice,
+    RegionalPilot,
+    NationalPilot,
+    Captain,
+    Hero,
+    SuperHero
+}

@@ -1,0 +1,5 @@
+public enum InputMethodSet
+{
+    Acceleration,
+    Gamepad
+}

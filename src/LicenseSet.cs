@@ -1,0 +1,5 @@
+public enum LicenseSet
+{
+    None,
+    LicenseE
+}

@@ -1,0 +1,8 @@
+public enum MissionFailedCauseSet
+{
+    None,
+    ErrorCause4,
+    ErrorCause6,
+    ErrorCause7,
+    ErrorCause10
+}

@@ -1,0 +1,5 @@
+public enum MissionPackSet
+{
+    None,
+    Afghanistan
+}

@@ -1,0 +1,12 @@
+public enum MissionStatusSet
+{
+    None,
+    OnTime,
+    Delayed,
+    Mayday,
+    MaydayOver,
+    Landed,
+    Completed,
+    Failed,
+    Empty
+}

@@ -1,0 +1,7 @@
+public enum TerrainTypeSet
+{
+    None,
+    Asphalt,
+    Dirt,
+    Water
+}

@@ -1,0 +1,5 @@
+public enum UIScaleEventSet
+{
+    FlapsOut,
+    GroundReached
+}

@@ -1,0 +1,5 @@
+public enum UnlockCategory
+{
+    None,
+    DemoUnlocked
+}
