@@ -12,7 +12,7 @@ namespace Example
             Resources.Register("Prefabs/Configs/InGameConfigs", Prefab("InGameConfigs", typeof(PlayerPrefsConfigController)));
             Resources.Register(SavedGamesHelper.PrefabName, Prefab(SavedGamesHelper.PrefabName, typeof(SavedGamesHelper)));
             foreach (System.Type singleton in new[] { typeof(MissionPackStatisticsController), typeof(MissionBuildingController),
-                typeof(PlayerStatisticsController), typeof(GameplayStatusController), typeof(AudioController), typeof(TimeRef) })
+                typeof(PlayerStatisticsController), typeof(GameplayStatusController), typeof(AudioController), typeof(TimeRef), typeof(GameplayLoader) })
             {
                 Resources.Register("Prefabs/" + singleton.Name, Prefab(singleton.Name, singleton));
             }

@@ -1,42 +1,16 @@
 using System;
-using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
 namespace Example
 {
     /// <summary>
-    /// The scenes the start can load: each named scene's roots and tuning table, and for a scene of
-    /// one root component, what sits beside it and its tuning.
+    /// The scenes the start can load. A scene NAME is built by a method NAMEScene(SceneBuilder) of
+    /// this class (its roots and tuning table, in a file of its own); otherwise NAME is taken as
+    /// the type of one root component.
     /// </summary>
-    public static class Scenes
+    public static partial class Scenes
     {
-        static readonly Dictionary<string, Action<SceneBuilder>> Named = new Dictionary<string, Action<SceneBuilder>>
-        {
-        };
-
-        static readonly Dictionary<string, Action<SceneBuilder>> OneComponent = new Dictionary<string, Action<SceneBuilder>>
-        {
-            ["FailureUIController"] = scene =>
-            {
-                scene.Root<FailureUIController>(typeof(UISprite), typeof(TweenColor));
-                scene.Tune(new Dictionary<string, object>
-                {
-                    ["TweenColor.from"] = new Color(0.42f, 0.086f, 0.086f, 0.078f),
-                    ["TweenColor.to"] = new Color(0.8f, 0.1f, 0.1f, 0.6f),
-                    ["TweenColor.duration"] = 0.5f,
-                });
-            },
-            ["FontSelector"] = scene =>
-            {
-                scene.Root<FontSelector>(typeof(UILabel));
-                scene.Tune(new Dictionary<string, object>
-                {
-                    ["FontSelector.androidFont"] = new Font { name = "Android" },
-                    ["FontSelector.androidFontStyle"] = FontStyle.Bold,
-                });
-            },
-        };
-
         /// <summary>
         /// Builds the named scene, or a scene of the one root component of that type name; false
         /// when there is neither.
@@ -45,14 +19,10 @@ namespace Example
         {
             SceneBuilder scene = new SceneBuilder();
             SceneBuilder.Screens.Clear();
-            if (Named.TryGetValue(name, out Action<SceneBuilder> named))
+            MethodInfo method = typeof(Scenes).GetMethod(name + "Scene", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+            if (method != null)
             {
-                named(scene);
-                return true;
-            }
-            if (OneComponent.TryGetValue(name, out Action<SceneBuilder> one))
-            {
-                one(scene);
+                method.Invoke(null, new object[] { scene });
                 return true;
             }
             Type type = typeof(SavedGamesHelper).Assembly.GetType(name);

@@ -175,6 +175,17 @@ namespace UnityEngine
 
         public Component AddComponent(Type type) { return Engine.AddComponent(this, type); }
 
+        /// <summary>Calls the method on every script of this object, with the value when it takes one.</summary>
+        public void SendMessage(string methodName, object value)
+        {
+            foreach (Component component in components.ToArray())
+            {
+                if (!(component is MonoBehaviour)) continue;
+                if (Engine.HasMethod(component, methodName, 1)) Engine.Call(component, methodName, value);
+                else Engine.Call(component, methodName);
+            }
+        }
+
         public static GameObject Find(string name)
         {
             foreach (GameObject gameObject in Engine.SceneObjects())
