@@ -21,6 +21,7 @@ namespace Example
                     if (widget is UILabel label) text.AppendLine("label " + Path(gameObject) + ": " + label.text);
                     if (widget is UISprite sprite) text.AppendLine("sprite " + Path(gameObject) + ": " + sprite.spriteName + " " + sprite.color);
                 }
+                foreach (UIInput input in gameObject.GetComponents<UIInput>()) text.AppendLine("input " + Path(gameObject) + ": " + input.value);
             }
             string[] screens = SceneBuilder.Screens.Where(o => o != null && o.activeInHierarchy).Select(Path).ToArray();
             text.AppendLine("screens: " + string.Join(", ", screens));

@@ -1,5 +1,9 @@
 public enum AnalyticsMinorTutorialEventSet
 {
     StartFlight,
-    Results2
+    Results2,
+    Step1,
+    Step2,
+    Step3,
+    Step4
 }
