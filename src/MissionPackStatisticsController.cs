@@ -370,7 +370,7 @@ public class MissionPackStatisticsController : MonoBehaviour
 	/// </summary>
 	public void TimeRefAppStartTimeWasSet(TimeRef timeRef)
 	{
-		foreach(MissionPackStatistics missionPack in MissionPacks)
+		foreach(MissionPackStatistics missionPack in MissionPacks.ToArray())
 		{
 			SetCountdownStartTimeIfNeeded(missionPack, timeRef);
 		}

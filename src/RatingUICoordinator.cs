@@ -63,9 +63,9 @@ public class RatingUICoordinator : MonoBehaviour
 		int successfulLandings 		= PlayerStatisticsController.MainController.GetPlayerStatistics(0).MissionsPassed;
 		
 		int nextRateLandings 		= PlayerPrefsUtilities.GetInt("RatingNextRateLandings", RemoteConfiguration.MainController.NextRateLandings);
-		// With no stored value the last count defaults to the current one, so the difference is 0
-		// and the first prompt needs NextRateLandings of 0 or less.
-		int lastRateLandings 		= PlayerPrefsUtilities.GetInt("RatingLastRateLandings", successfulLandings);
+		// With no stored value the landings count from 0, so the first prompt comes after
+		// NextRateLandings passed missions.
+		int lastRateLandings 		= PlayerPrefsUtilities.GetInt("RatingLastRateLandings", 0);
 		
 		DebugLog.ForceLog("M2 [RatingUICoordinator]: AreGameConditionsMet successfulLandings "
 			+ successfulLandings + " nextRateLandings " + nextRateLandings + " lastRateLandings " + lastRateLandings ) ;
