@@ -14,7 +14,8 @@ public class RemoteConfiguration
 
     public bool ShouldDisplayRetryWatchVideoLabel { get { return true; } }
 
-    public int NextRateLandings { get { return 3; } }
+    /// <summary>0: the first prompt may come after the first completed mission.</summary>
+    public int NextRateLandings { get { return 0; } }
 
     public int NextRateLandingsLater { get { return 5; } }
 
