@@ -1,4 +1,5 @@
 public enum InGameViewSet
 {
-    Full
+    Full,
+    External
 }

@@ -20,6 +20,11 @@ public static class PlayerPrefsUtilities
         PlayerPrefs.SetInt(key, value);
     }
 
+    public static void SetFloat(string key, float value)
+    {
+        PlayerPrefs.SetFloat(key, value);
+    }
+
     public static void SetString(string key, string value)
     {
         PlayerPrefs.SetString(key, value);

@@ -87,7 +87,7 @@ public class RecorderCoordinator : GameplayComponent {
       MissionPackSet missionPackSet = MissionPackSet.None;
       DamageConfigs damage = null;
       ScoreCoordinator scoreCoordinator = null;
-      if (!MissionBuildingController.IsMainControllerCreated || !GameConstants.AreMainConstantsCreated
+      if (!MissionBuildingController.IsMainControllerCreated || !GameConstants.MainConstants.AreMainConstantsCreated
                                                              || (missionConfigs = MissionBuildingController.MainController.MissionSelected) == null
                                                              || (missionPackSet = missionConfigs.MissionPackSet) == MissionPackSet.None
                                                              || (damage = missionConfigs.Damage) == null

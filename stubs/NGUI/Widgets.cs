@@ -1,6 +1,6 @@
 // A small working replacement for the NGUI widgets the game calls: widgets keep their colour, size
 // and depth, labels their text and font, sprites their names (there are no atlases: a sprite's
-// atlas entry is a blank one of the widget's size), toggles and inputs their values.
+// atlas entry is a blank one of the widget's size), toggles, sliders and inputs their values.
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour
@@ -135,6 +135,18 @@ public class UIInput : MonoBehaviour
     {
         get { return mValue; }
         set { mValue = value; }
+    }
+}
+
+public class UISlider : MonoBehaviour
+{
+    [SerializeField]
+    float mValue;
+
+    public float value
+    {
+        get { return mValue; }
+        set { mValue = Mathf.Clamp01(value); }
     }
 }
 
