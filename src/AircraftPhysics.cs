@@ -6,7 +6,7 @@ using UnityEngine;
 /// reverse) gives an acceleration in km/h per second, less the drag of the gear, brakes and
 /// ground. The engine's gravity pulls the path down; lift, from speed and flaps against the
 /// airplane's mass, holds it up and turns it back to where the nose points. On the ground the
-/// airplane rolls level along its heading.
+/// runway holds it up: it rolls level along its heading.
 /// </summary>
 [RequireComponent(typeof(AirplaneController))]
 public class AircraftPhysics : MonoBehaviour
@@ -48,17 +48,14 @@ public class AircraftPhysics : MonoBehaviour
 
         if (airplane.IsGrounded)
         {
+            // The runway holds it up, and it slows down to a stop, never rolling backwards.
+            body.useGravity = false;
+            float speedInKmH = body.velocity.magnitude * 3.6f;
             float increment = this.inputThrottle_output - this.inputBrakes_output - this.groundFriction;
-            // At a stop nothing slows it further, so it never rolls backwards.
-            if (airplane.SpeedInKmH <= 0f)
-            {
-                increment = Mathf.Max(increment, 0f);
-            }
-            airplane.UpdateSpeedLikeACar(increment);
+            airplane.UpdateSpeedLikeACar(Mathf.Max(increment, -speedInKmH / deltaTime));
 
-            // Level along the heading; the pull that gravity adds in this step is taken back.
             Vector3 heading = Vector3.ProjectOnPlane(this.transform.forward, Vector3.up).normalized;
-            body.velocity = heading * body.velocity.magnitude - Physics.gravity * deltaTime;
+            body.velocity = heading * body.velocity.magnitude;
             return;
         }
 

@@ -12,4 +12,14 @@ public class AdvertisementController
     {
         return false;
     }
+
+    /// <summary>The request is written to the log; no ad comes.</summary>
+    public void LoadAd(AdGameZoneSet gameZone, AdZoneSet zone)
+    {
+        UnityEngine.Debug.Log("Ads: " + gameZone + " " + zone + " requested, none loaded");
+    }
+
+    public void ShowAd(AdGameZoneSet gameZone, AdZoneSet zone)
+    {
+    }
 }

@@ -1,0 +1,224 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Example
+{
+    /// <summary>
+    /// The gameplay scene: the airstrip with its runway and the ground around it, the glidepath
+    /// to it, the airplane, the anti-air fire, the gameplay controller with its HUD, results,
+    /// weather and coordinators, the flight's commands and the briefing.
+    /// </summary>
+    public static partial class Scenes
+    {
+        static void GameplayScene(SceneBuilder scene)
+        {
+            // Loaded with no mission selected, it selects one as the mission board does, and the
+            // gameplay loader loads the scene again for it.
+            MissionBuildingController builder = MissionBuildingController.MainController;
+            if (builder.MissionSelected == null)
+            {
+                MissionPackConfigsSet pack = GameConstants.MainConstants.GetMissionPackConfigsSet(MissionPackSet.Afghanistan);
+                int experience = PlayerStatisticsController.MainController.GetPlayerExperience(0);
+                builder.MissionPackSet = MissionPackSet.Afghanistan;
+                builder.Missions = null;
+                builder.Missions.Add(builder.ConfigureMissionByRating(pack, experience, DifficultyLevelSet.Easy, new List<string> { "Asphalt" }));
+                GameplayLoader.MainLoader.LoadMission(builder.SelectMission(0));
+                return;
+            }
+
+            // The runway runs 1500 m from the airstrip's origin; the ground, 0.5 m lower, follows the airplane.
+            AirstripController airstrip = scene.Root<AirstripController>();
+            BoxCollider runway = Box(airstrip.transform, "Runway", new Vector3(0f, -0.5f, 750f), new Vector3(60f, 1f, 1500f), false);
+            BoxCollider ground = Shape(Get<Transform>(airstrip, "ground").gameObject.AddComponent<BoxCollider>(), new Vector3(0f, -1f, 0f), new Vector3(6000f, 1f, 6000f), false);
+
+            // A 5 degree approach to the touchdown point, 90 m down the runway.
+            GlidepathController glidepath = scene.Root<GlidepathController>();
+            foreach (float z in new[] { -1900f, -1200f, -600f, -100f })
+            {
+                Child(glidepath.transform, "PathPoint", new Vector3(0f, (90f - z) * 0.0875f, z));
+            }
+
+            AirplaneController airplane = scene.Root<AirplaneController>(typeof(AircraftPhysics), typeof(FlapsFailure), typeof(AirplaneGameplayCoordinator));
+            Transform body = airplane.transform;
+            // The wheels touch the runway only; the fuselage, 0.5 m higher, crashes on the ground.
+            CollidableTrigger wheels = Get<CollidableTrigger>(airplane, "groundTrigger");
+            Shape(wheels.gameObject.AddComponent<BoxCollider>(), new Vector3(0f, -1.1f, 0f), new Vector3(2f, 0.2f, 4f), true);
+            Set(wheels, "collidables", new List<Collider> { runway });
+            CollidableTrigger fuselage = Box(Get<MultipleCollidableTrigger>(airplane, "crashTrigger").transform, "Fuselage", Vector3.zero, new Vector3(2f, 1f, 8f), true)
+                .gameObject.AddComponent<CollidableTrigger>();
+            Set(fuselage, "collidables", new List<Collider> { ground });
+            Shape(Get<BoxCollider>(airplane, "frictionCollider"), new Vector3(0f, -0.5f, 0f), new Vector3(2f, 1f, 8f), true);
+            Get<Transform>(airplane, "cameraParentInternal").localPosition = new Vector3(0f, 1f, 2f);
+            Get<Transform>(airplane, "cameraLookAtInternal").localPosition = new Vector3(0f, 1f, 50f);
+            Child(Get<GameObject>(airplane, "thirdPersonExplosionsPlaceHolder").transform, "Explosion", new Vector3(0f, 2f, 6f));
+            Child(Get<GameObject>(airplane, "firstPersonExplosionsPlaceHolder").transform, "Explosion", new Vector3(0f, 2f, 12f));
+            TransformShake shake = Get<TransformShake>(airplane, "airplaneShake");
+            shake.ControlledTransform = Get<GameObject>(airplane, "aircraftModelViewRoot").transform;
+
+            AntiAirTracerController tracers = scene.Root<AntiAirTracerController>();
+            Get<List<ParticleSystem>>(tracers, "particleSystems").Add(Child(tracers.transform, "Tracers", new Vector3(-300f, 0f, 0f)).AddComponent<ParticleSystem>());
+            Get<List<ParticleSystem>>(tracers, "particleSystems").Add(Child(tracers.transform, "Tracers", new Vector3(300f, 0f, 0f)).AddComponent<ParticleSystem>());
+            scene.Root<AntiAirExplosionController>();
+
+            GameplayController controller = scene.Root<GameplayController>();
+            BriefingUIController briefingUI = controller.BriefingUIController;
+            controller.InGameUIController.transform.SetParent(briefingUI.IngameUIRoot.transform, false);
+            controller.EndGameUIController.transform.SetParent(Get<GameObject>(briefingUI, "endgameUIRoot").transform, false);
+            controller.InputCalibrationController.transform.SetParent(controller.InGameUIController.InputCalibrationRoot.transform, false);
+            briefingUI.SetupLoadingUI();
+            scene.Root<WeatherCoordinator>().transform.SetParent(controller.transform, false);
+            scene.Root<EndGameCoordinator>().transform.SetParent(controller.transform, false);
+
+            Transform commands = controller.InputCoordinator.transform;
+            scene.Root<AirplaneMovementCommandController>(typeof(AccelerationAxisInputHandler)).transform.SetParent(commands, false);
+            Component flaps = scene.Root<FlapsOutCommandController>(typeof(GamepadActionInputHandler));
+            Component brakes = scene.Root<BrakesCommandController>(typeof(GamepadActionInputHandler));
+            Set(flaps.GetComponent<GamepadActionInputHandler>(), "buttonClick", "Flaps");
+            Set(brakes.GetComponent<GamepadActionInputHandler>(), "buttonPress", "Brakes");
+            flaps.transform.SetParent(commands, false);
+            brakes.transform.SetParent(commands, false);
+
+            // Each failure tint is a sprite of its own with its colour tween.
+            foreach (FailureUIController failure in FindAll<FailureUIController>())
+            {
+                Object.Destroy(Get<UISprite>(failure, "sprite").gameObject);
+                Set(failure, "sprite", failure.gameObject.AddComponent<UISprite>());
+                TweenColor tint = failure.gameObject.AddComponent<TweenColor>();
+                tint.to = new Color(0.8f, 0.1f, 0.1f, 0.6f);
+                tint.duration = 0.5f;
+            }
+            InGameUIController ui = controller.InGameUIController;
+            foreach (string glass in new[] { "Glass1", "Glass2", "Glass3" })
+            {
+                GameObject crack = Child(ui.transform, glass, Vector3.zero);
+                crack.AddComponent<UISprite>();
+                crack.SetActive(false);
+                ui.GlassDamages.Add(crack);
+            }
+            ui.GlassDamagesPercentageActivation.AddRange(new[] { 75, 50, 25 });
+            ui.GlassSpritesNames.AddRange(new[] { "GlassCrack1", "GlassCrack2" });
+            List<StarUIReport> stars = Get<List<StarUIReport>>(controller.EndGameUIController, "starUIs");
+            for (int i = 0; i < 3; i++)
+            {
+                stars.Add(Child(controller.EndGameUIController.transform, "Star", Vector3.zero).AddComponent<StarUIReport>());
+                GameObject star = Child(stars[i].transform, "StarSprite", Vector3.zero);
+                star.AddComponent<UISprite>();
+                Set(stars[i], "star", star);
+            }
+            Get<Transform>(controller.WeatherController.SkydomeController, "directionalLightPrimary").rotation = Quaternion.Euler(50f, 30f, 0f);
+
+            scene.Root<BriefingController>();
+
+            scene.Tune(new Dictionary<string, object>
+            {
+                ["AirplaneController.totalHP"] = 100f,
+                ["AirplaneController.rudderRangeScale"] = 1f,
+                ["AirplaneController.elevatorRangeScale"] = 1f,
+                ["AirplaneController.aileronsRangeScale"] = 2f,
+                ["AirplaneController.throttleRangeMin"] = -15f,
+                ["AirplaneController.throttleRangeMax"] = 15f,
+                ["AirplaneController.throttleDampingFactor"] = 2f,
+                ["AirplaneController.reverseThrottleValueMax"] = 60f,
+                ["AirplaneController.reverseThrottleIncrementScale"] = 100f,
+                ["AirplaneController.maxFlapsExtension"] = 1f,
+                ["AirplaneController.maxGearExtension"] = 1f,
+                ["AirplaneController.maxBrakesValue"] = 5f,
+                ["AirplaneController.terrainAircraftConfigs"] = new List<TerrainAircraftConfigs>
+                {
+                    new TerrainAircraftConfigs { terrainSet = TerrainTypeSet.Asphalt },
+                    new TerrainAircraftConfigs { terrainSet = TerrainTypeSet.Dirt, maxBrakesFactor = 0.8f },
+                    new TerrainAircraftConfigs { terrainSet = TerrainTypeSet.Water, maxBrakesFactor = 0f, rudderRangeFactor = 0.5f },
+                },
+                ["AirplaneController.rotationZAngleRange"] = 30f,
+                ["AirplaneController.rotationYFactorRange"] = 20f,
+                ["AirplaneController.translationXFactorRange"] = 5f,
+                ["AirplaneController.aileronsSmoothTime"] = 0.5f,
+                ["AirplaneController.rollSmoothTime"] = 0.3f,
+                ["AirplaneController.rotationXAngleRange"] = 15f,
+                ["AirplaneController.lowPassElevator"] = 0.1f,
+                ["AirplaneController.initialMass"] = 1000f,
+                ["AirplaneController.takeOffSpeed"] = 150f,
+                ["AirplaneController.landingSpeed"] = 150f,
+                ["AirplaneController.initialSpeedOffset"] = 20f,
+                ["AirplaneController.cameraExternalOffsetY"] = 5f,
+                ["AirplaneController.cameraExternalOffsetZ"] = 25f,
+                ["AirplaneController.distanceMin"] = 30f,
+                ["AirplaneController.distanceMax"] = 300f,
+                ["AirplaneController.damageMin"] = 2f,
+                ["AirplaneController.damageMax"] = 10f,
+                ["AirplaneController.damageFrequencyMin"] = 0.5f,
+                ["AirplaneController.damageFrequencyMax"] = 2f,
+                ["AirplaneController.shakeIntensityFactor"] = 0.05f,
+                ["AirplaneController.cameraShakeIntensityFactor"] = 0.05f,
+                ["AircraftPhysics.groundFriction"] = 8f,
+                ["TransformShake.intensityXRotationFactor"] = 1f,
+                ["TransformShake.intensityZRotationFactor"] = 1f,
+                ["TransformShake.shakeDecayDamping"] = 2f,
+                ["AccelerationAxisInputHandler.fixedUpdate"] = true,
+                ["InGameCameraController.lookAtDamping"] = 5f,
+                ["InGameUICoordinator.engineDamageDelay"] = 1f,
+                ["InGameUICoordinator.flapsDamageDelay"] = 2,
+                ["InGameUICoordinator.gearDamageDelay"] = 2,
+                ["InGameUICoordinator.lifePercentageToStartDamageFlash"] = 50,
+                ["LandingCoordinator.uiScaleEventConfigs"] = new List<UIScaleEventConfigs>
+                {
+                    new UIScaleEventConfigs { eventSet = UIScaleEventSet.FlapsOut, scale = 1.05f },
+                    new UIScaleEventConfigs { eventSet = UIScaleEventSet.GroundReached, scale = 1.1f },
+                },
+                ["EndGameCoordinator.missionFailedKeys"] = new List<MissionFailedCauseConfigsSet>
+                {
+                    new MissionFailedCauseConfigsSet { missionFailedCauseSet = MissionFailedCauseSet.ErrorCause4, titleKey = "FailedSpeed", hintKey = "FailedSpeedHint" },
+                    new MissionFailedCauseConfigsSet { missionFailedCauseSet = MissionFailedCauseSet.ErrorCause6, titleKey = "FailedPitch", hintKey = "FailedPitchHint" },
+                    new MissionFailedCauseConfigsSet { missionFailedCauseSet = MissionFailedCauseSet.ErrorCause7, titleKey = "FailedRoll", hintKey = "FailedRollHint" },
+                    new MissionFailedCauseConfigsSet { missionFailedCauseSet = MissionFailedCauseSet.ErrorCause10, titleKey = "FailedCrash", hintKey = "FailedCrashHint" },
+                },
+                ["EndGameCoordinator.noPenalityKey"] = "NoPenalty",
+                ["BriefingController.topMissionLabelKey"] = "BriefingMissionTop",
+                ["BriefingController.bottomMissionLabelKey"] = "BriefingMission",
+                ["BriefingController.bottomTutorialLabelKey"] = "BriefingTutorial",
+                ["BriefingController.bottomLicenseLabelKey"] = "BriefingLicense",
+            });
+        }
+
+        static T Get<T>(object owner, string field)
+        {
+            return (T)SceneBuilder.FindField(owner.GetType(), field).GetValue(owner);
+        }
+
+        static void Set(object owner, string field, object value)
+        {
+            SceneBuilder.FindField(owner.GetType(), field).SetValue(owner, value);
+        }
+
+        static IEnumerable<T> FindAll<T>() where T : Component
+        {
+            List<T> found = new List<T>();
+            foreach (GameObject gameObject in EngineHost.SceneObjects())
+            {
+                found.AddRange(gameObject.GetComponents<T>());
+            }
+            return found;
+        }
+
+        static GameObject Child(Transform parent, string name, Vector3 localPosition)
+        {
+            GameObject child = new GameObject(name);
+            child.transform.SetParent(parent, false);
+            child.transform.localPosition = localPosition;
+            return child;
+        }
+
+        static BoxCollider Box(Transform parent, string name, Vector3 center, Vector3 size, bool isTrigger)
+        {
+            return Shape(Child(parent, name, Vector3.zero).AddComponent<BoxCollider>(), center, size, isTrigger);
+        }
+
+        static BoxCollider Shape(BoxCollider box, Vector3 center, Vector3 size, bool isTrigger)
+        {
+            box.center = center;
+            box.size = size;
+            box.isTrigger = isTrigger;
+            return box;
+        }
+    }
+}
