@@ -12,17 +12,21 @@ namespace Example
     {
         static void GameplayScene(SceneBuilder scene)
         {
-            // Loaded with no mission selected, it selects one as the mission board does, and the
-            // gameplay loader loads the scene again for it.
-            MissionBuildingController builder = MissionBuildingController.MainController;
-            if (builder.MissionSelected == null)
+            // Loaded other than by the gameplay loader, it has the loader load the selected
+            // mission; with none selected yet, it selects one as the mission board does.
+            if (!GameplayLoader.MainLoader.IsLoading)
             {
-                MissionPackConfigsSet pack = GameConstants.MainConstants.GetMissionPackConfigsSet(MissionPackSet.Afghanistan);
-                int experience = PlayerStatisticsController.MainController.GetPlayerExperience(0);
-                builder.MissionPackSet = MissionPackSet.Afghanistan;
-                builder.Missions = null;
-                builder.Missions.Add(builder.ConfigureMissionByRating(pack, experience, DifficultyLevelSet.Easy, new List<string> { "Asphalt" }));
-                GameplayLoader.MainLoader.LoadMission(builder.SelectMission(0));
+                MissionBuildingController builder = MissionBuildingController.MainController;
+                if (builder.MissionSelected == null)
+                {
+                    MissionPackConfigsSet pack = GameConstants.MainConstants.GetMissionPackConfigsSet(MissionPackSet.Afghanistan);
+                    int experience = PlayerStatisticsController.MainController.GetPlayerExperience(0);
+                    builder.MissionPackSet = MissionPackSet.Afghanistan;
+                    builder.Missions = null;
+                    builder.Missions.Add(builder.ConfigureMissionByRating(pack, experience, DifficultyLevelSet.Easy, new List<string> { "Asphalt" }));
+                    builder.SelectMission(0);
+                }
+                GameplayLoader.MainLoader.LoadMission(builder.MissionSelected);
                 return;
             }
 

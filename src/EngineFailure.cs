@@ -15,7 +15,7 @@ public class EngineFailure : MonoBehaviour
     public void FixedUpdate()
     {
         AirplaneController airplane = this.AirplaneController;
-        if (airplane == null || !airplane.Started || airplane.IsPaused || airplane.IsGrounded)
+        if (airplane == null || !airplane.Started || airplane.IsPaused || airplane.IsGrounded || airplane.AircraftBody.isKinematic)
         {
             return;
         }

@@ -21,7 +21,7 @@ public class FlapsFailure : MonoBehaviour
     public void FixedUpdate()
     {
         AirplaneController airplane = this.AirplaneController;
-        if (!this.effectApplied || airplane == null || !airplane.Started || airplane.IsPaused || airplane.IsGrounded)
+        if (!this.effectApplied || airplane == null || !airplane.Started || airplane.IsPaused || airplane.IsGrounded || airplane.AircraftBody.isKinematic)
         {
             return;
         }

@@ -59,8 +59,14 @@ public class GameplayLoader : MonoBehaviour
         {
             StopCoroutine(placing);
         }
-        SceneManager.LoadScene(GameplaySceneName);
         placing = StartCoroutine(PlaceMissionWhenLoaded());
+        SceneManager.LoadScene(GameplaySceneName);
+    }
+
+    /// <summary>Whether a mission's scene is loading and not yet placed.</summary>
+    public bool IsLoading
+    {
+        get { return placing != null; }
     }
 
     // The scene is there from the frame after the load.

@@ -804,6 +804,7 @@ public class InGameUICoordinator : GameplayComponent{
 	
 	public void CameraButtonPressed(InGameUIController sender, InGameViewSet view){
 		Controller.InGameUIController.SwitchCameraUI(Controller.AirplaneController,view,Controller.AirstripController);
+		Controller.NotifyViewAnalytics(view);
 	}
 	
 	public void OnRetryButtonPressed(InGameUIController sender){

@@ -35,6 +35,7 @@ public class WeatherController : MonoBehaviour
     private WeatherConfiguration weather;
     private float turbulenceElapsed;
     private float lightningElapsed = -1f;
+    private bool isTurbulent;
 
     public SkydomeController SkydomeController
     {
@@ -65,13 +66,11 @@ public class WeatherController : MonoBehaviour
         get { return this.weather == null ? 0f : Mathf.Clamp01(this.weather.windMagnitude / this.stormWindMagnitude); }
     }
 
-    public bool IsTurbulent { get; private set; }
-
     public void StartWeatherBehaviour()
     {
         this.weather = MissionBuildingController.MainController.MissionSelected.Weather;
         this.WindActualIntensity = 0f;
-        this.IsTurbulent = false;
+        this.isTurbulent = false;
         this.turbulenceElapsed = 0f;
         this.lightningElapsed = -1f;
 
@@ -86,7 +85,7 @@ public class WeatherController : MonoBehaviour
         this.rain.Stop();
         this.lightingUIEffect.StopBehaviour();
         this.WindActualIntensity = 0f;
-        this.IsTurbulent = false;
+        this.isTurbulent = false;
     }
 
     /// <summary>
@@ -107,16 +106,16 @@ public class WeatherController : MonoBehaviour
 
         this.turbulenceElapsed += deltaTime;
         float cycle = this.weather.turbulenceDelay + this.weather.turbulenceDuration;
-        this.IsTurbulent = cycle > 0f && this.weather.turbulenceMagnitude > 0f
+        this.isTurbulent = cycle > 0f && this.weather.turbulenceMagnitude > 0f
             && this.turbulenceElapsed % cycle >= this.weather.turbulenceDelay;
 
-        if (isAircraftGrounded)
+        if (isAircraftGrounded || airplane.AircraftBody.isKinematic)
         {
             return;
         }
 
         Vector3 drift = this.WindDirection * (this.WindActualIntensity * airplane.WindAdjustFactor);
-        if (this.IsTurbulent)
+        if (this.isTurbulent)
         {
             float bump = Mathf.Sin(this.turbulenceElapsed * 2f * Mathf.PI) * this.weather.turbulenceMagnitude;
             drift += Vector3.up * bump;

@@ -1,0 +1,233 @@
+using System.Linq;
+using Example;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class GameplayTests : GameTest
+    {
+        // The device held at the neutral pitch angle, level.
+        static readonly Vector3 Level = new Vector3(0f, -0.707f, -0.707f);
+
+        static AirplaneController Airplane
+        {
+            get { return Find<AirplaneController>(); }
+        }
+
+        // Selects the pack's mission from that city, loads the gameplay scene for it and taps Play.
+        static void Fly(string city)
+        {
+            MissionBuildingController.MainController.MissionSelected = GameConstants.MainConstants
+                .GetMissionPackConfigsSet(MissionPackSet.Afghanistan).missions.First(m => m.DepartureCityName == city).Copy();
+            Load("Gameplay");
+            Program.Tap("BriefingController.OnPlayButtonClicked", null);
+        }
+
+        static string Label(string name)
+        {
+            GameObject label = EngineHost.SceneObjects().FirstOrDefault(o => o.name == name && o.activeInHierarchy);
+            return label == null ? null : label.GetComponent<UILabel>().text;
+        }
+
+        [Fact]
+        public void FromTheStartTheBriefingShowsAndPlayStartsAFlightThatTiltSteers()
+        {
+            Load("Gameplay");
+            Assert.Equal("CityKabul", MissionBuildingController.MainController.MissionSelected.DepartureCityName);
+            Assert.Null(Label("speedLabel"));
+            Program.Tap("BriefingController.OnPlayButtonClicked", null);
+            Assert.False(Find<BriefingController>().gameObject.activeSelf);
+
+            EngineHost.SetAcceleration(Level);
+            Seconds(2f);
+            Assert.Equal("170 km/h", Label("speedLabel"));
+            Assert.Equal("5°", Label("pitchLabel"));
+            Assert.Equal("0°", Label("rollLabel"));
+            Assert.Equal("OrderFollowFlightPath", Label("orderLabel"));
+
+            // Tilted right it banks and turns right; tilted back it lifts the nose.
+            EngineHost.SetAcceleration(new Vector3(0.3f, -0.707f, -0.707f));
+            Seconds(3f);
+            Assert.Equal("-18°", Label("rollLabel"));
+            Assert.True(Airplane.transform.position.x > 10f);
+            int height = int.Parse(Label("heightLabel").Split(' ')[0]);
+            EngineHost.SetAcceleration(new Vector3(0f, -1f, 0f));
+            Seconds(3f);
+            Assert.Equal("0°", Label("rollLabel"));
+            Assert.Equal("-2°", Label("pitchLabel"));
+            Assert.True(int.Parse(Label("heightLabel").Split(' ')[0]) > height);
+        }
+
+        [Fact]
+        public void GamepadPutsTheFlapsOutAndAfterTouchdownHoldsTheBrakes()
+        {
+            Fly("CityKabul");
+            EngineHost.SetAcceleration(Level);
+            EngineHost.SetButton("Flaps", true);
+            Seconds(18f);
+            Assert.False(Find<InGameUICoordinator>().IsInvoking("ActivateFlaps"));
+
+            // Pressed once the flaps are ready, they are out after the flaps delay.
+            EngineHost.SetButton("Flaps", false);
+            Assert.Equal("OrderFlapsOut", Label("orderLabel"));
+            EngineHost.SetButton("Flaps", true);
+            Frames(1);
+            Seconds(2.5f);
+            Assert.True(Airplane.FlapsEnabled);
+            Assert.Equal("MsgFlapsReady", Label("messageLabel"));
+
+            // The gear needs more throttle to keep the approach speed.
+            Seconds(8f);
+            Assert.Equal("OrderGearDown", Label("orderLabel"));
+            Program.Tap("InGameUIController.OnGearDownButtonClicked", null);
+            Program.Tap("InGameUIController.OnThrottleSliderChanged", "0.6");
+            Seconds(20f);
+            Assert.True(Airplane.IsGrounded && Airplane.IsGearDown);
+            Assert.Equal("OrderUseReverseToStop", Label("orderLabel"));
+
+            EngineHost.SetButton("Brakes", true);
+            Frames(2);
+            Assert.True(Airplane.BrakesEnabled);
+            EngineHost.SetButton("Brakes", false);
+            Frames(2);
+            Assert.False(Airplane.BrakesEnabled);
+        }
+
+        [Fact]
+        public void TheMissionsWindDriftsTheAirplaneAndItsTurbulenceTurnsIt()
+        {
+            Fly("CityHerat");
+            EngineHost.SetAcceleration(Level);
+            Seconds(8f);
+            Assert.Equal("22 km/h", Label("windLabel"));
+            Assert.InRange(Airplane.transform.position.x, 40f, 50f);
+            Assert.NotEqual(0, Mathf.RoundToInt(FunctionUtilities.GetAngleIn180(Airplane.transform.eulerAngles.y) * 100f));
+        }
+
+        [Fact]
+        public void OffTheGlidepathAntiAirFireHitsTheAirplaneAndTheHudShowsTheDamage()
+        {
+            Fly("CityKabul");
+            Seconds(4f);
+            Assert.False(Airplane.TakingDamage);
+
+            // Held flat, the nose drops below the path into the fire.
+            Seconds(8f);
+            Assert.True(Airplane.TakingDamage);
+            Assert.Contains(Find<AntiAirTracerController>().GetComponentsInChildren<ParticleSystem>(), p => p.isPlaying);
+            Assert.Equal("OrderReturnToFlightPath", Label("orderLabel"));
+            Assert.Equal((100 - Airplane.LifePercentage) + "%", Label("damagePercentageLabel"));
+            Assert.True(Airplane.LifePercentage < 100);
+        }
+
+        [Fact]
+        public void MissionsWithAnEngineGearOrFlapsFailureShowItsAlert()
+        {
+            Fly("CityJalalabad");
+            EngineHost.SetAcceleration(Level);
+            for (int frame = 0; frame < 1500 && !Airplane.EngineFailure.enabled; frame++)
+            {
+                Frames(1);
+            }
+            Frames(1);
+            Assert.Equal("AlertEngineFailure", Label("alertLabel"));
+
+            Fly("CityKandahar");
+            EngineHost.SetAcceleration(Level);
+            Seconds(27f);
+            Program.Tap("InGameUIController.OnGearDownButtonClicked", null);
+            Seconds(2.5f);
+            Assert.Equal("AlertGearFailure", Label("alertLabel"));
+
+            Fly("CityMazar");
+            EngineHost.SetAcceleration(Level);
+            Seconds(18f);
+            EngineHost.SetButton("Flaps", true);
+            Frames(1);
+            Seconds(2.5f);
+            Assert.Equal("AlertFlapsFailure", Label("alertLabel"));
+        }
+
+        [Fact]
+        public void LeftAloneTheFlightLandsOrCrashesAndTheEndGamePhaseFollows()
+        {
+            bool? completed = null;
+            Fly("CityKabul");
+            Find<GameplayController>().EndGamePhaseDidBegin += (controller, isCompleted, replay, data) => completed = isCompleted;
+            EngineHost.SetAcceleration(Level);
+            Seconds(70f);
+            Assert.True(completed);
+            Assert.True(Find<GameOverCoordinator>().IsMissionCompleted);
+            Assert.Equal("2800", Label("scorePointsLabel"));
+            Assert.Equal(1, Logged("ResultsSuccessView"));
+
+            completed = null;
+            EngineHost.SetAcceleration(new Vector3(0f, 0f, -1f));
+            Fly("CityKabul");
+            Find<GameplayController>().EndGamePhaseDidBegin += (controller, isCompleted, replay, data) => completed = isCompleted;
+            Seconds(20f);
+            Assert.False(completed);
+            Assert.Equal(MissionFailedCauseSet.ErrorCause10, GameplayStatusController.MainController.FailedCause);
+            Assert.Equal(1, Logged("ResultsFailedView"));
+        }
+
+        [Fact]
+        public void ThePauseMenuPausesSwitchesViewsFliesTheAutopilotCalibratesRestartsAndExits()
+        {
+            Fly("CityKabul");
+            EngineHost.SetAcceleration(Level);
+            Seconds(1f);
+            GameplayController controller = Find<GameplayController>();
+            Program.Tap("InGameUIController.OnPauseButtonClicked", null);
+            Assert.True(Time.timeScale < 0.001f);
+            Assert.False(controller.InGameAmbientAudioSource.isPlaying);
+            Assert.True(controller.PauseAmbientAudioSource.isPlaying);
+            Vector3 position = Airplane.transform.position;
+            Seconds(1f);
+            Assert.Equal(position, Airplane.transform.position);
+
+            Program.Tap("InGameUIController.OnCameraButtonClicked", null);
+            Assert.Equal(InGameViewSet.External, controller.InGameUIController.CurrentInGameView);
+            Assert.False(controller.InGameCameraController.IsInternalCamera);
+            Assert.Equal(1, Logged("FlyCamera External"));
+
+            Program.Tap("ButtonToggle.OnClick", null);
+            Assert.True(Airplane.AutopilotActive);
+            Assert.Equal(1, Logged("FlyPauseAutopilotOn"));
+
+            Program.Tap("InGameUIController.OnCalibrationButtonClicked", null);
+            EngineHost.SetAcceleration(new Vector3(0f, -0.5f, -0.866f));
+            Frames(1);
+            Assert.Equal("150°", Label("angleLabel"));
+            Program.Tap("InputCalibrationUIController.OnCalibrateButtonClicked", null);
+            Assert.Equal(150f, PlayerPrefs.GetFloat("NeutralPitchAngle"), 1);
+            Assert.False(controller.InGameUIController.InputCalibrationRoot.activeSelf);
+
+            // Resumed, the autopilot holds the airplane on the glidepath however it is tilted.
+            Program.Tap("InGameUIController.OnPauseButtonClicked", null);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.True(controller.InGameAmbientAudioSource.isPlaying);
+            EngineHost.SetAcceleration(new Vector3(0.5f, 0f, -1f));
+            Seconds(10f);
+            Assert.False(Airplane.TakingDamage);
+            Assert.InRange(Airplane.transform.position.x, -1f, 1f);
+
+            Program.Tap("InGameUIController.OnPauseButtonClicked", null);
+            Program.Tap("ButtonToggle.OnClick", null);
+            Assert.False(Airplane.AutopilotActive);
+            Program.Tap("InGameUIController.OnRetryButtonClicked", null);
+            Frames(1);
+            Assert.Equal(1, GameplayStatusController.MainController.RetryCount);
+            Assert.True(Find<BriefingController>().gameObject.activeSelf);
+            Assert.Equal(1f, Time.timeScale);
+
+            Program.Tap("BriefingController.OnPlayButtonClicked", null);
+            Program.Tap("InGameUIController.OnPauseButtonClicked", null);
+            Program.Tap("InGameUIController.OnExitButtonClicked", null);
+            Assert.Equal(1, Logged("Scene 'MainMenu' couldn't be loaded"));
+            Assert.Equal(MissionStatusSet.None, MissionBuildingController.MainController.MissionSelected.Status);
+            Assert.Equal(1f, Time.timeScale);
+        }
+    }
+}
