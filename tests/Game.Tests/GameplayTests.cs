@@ -203,6 +203,9 @@ namespace Game.Tests
             Program.Tap("InputCalibrationUIController.OnCalibrateButtonClicked", null);
             Assert.Equal(150f, PlayerPrefs.GetFloat("NeutralPitchAngle"), 1);
             Assert.False(controller.InGameUIController.InputCalibrationRoot.activeSelf);
+            Program.Tap("InGameUIController.OnCalibrationButtonClicked", null);
+            Program.Tap("InputCalibrationUIController.OnBackButtonClicked", null);
+            Assert.False(controller.InGameUIController.InputCalibrationRoot.activeSelf);
 
             // Resumed, the autopilot holds the airplane on the glidepath however it is tilted.
             Program.Tap("InGameUIController.OnPauseButtonClicked", null);
