@@ -107,7 +107,7 @@ namespace Game.Tests
 
             Assert.Same(mission, MissionBuildingController.MainController.MissionSelected);
             Assert.Same(mission, GameplayLoader.MainLoader.Mission);
-            Assert.Equal(1, Logged("Scene 'Gameplay'"));
+            Assert.Equal("Gameplay", EngineHost.ActiveSceneName);
             Assert.Equal(1, Logged("Analytics: Scenery_ Afghanistan Start"));
         }
 

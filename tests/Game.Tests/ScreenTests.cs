@@ -39,7 +39,7 @@ namespace Game.Tests
             Assert.Equal(LicenseSet.LicenseE, mission.LicenseSet);
             Assert.Equal(MissionPackSet.Afghanistan, mission.MissionPackSet);
             Assert.Equal(MissionStatusSet.Mayday, mission.Status);
-            Assert.Equal(1, Logged("Scene 'Gameplay'"));
+            Assert.Equal("Gameplay", EngineHost.ActiveSceneName);
             Assert.Equal(4, Logged("Analytics: Tutorial Step"));
             Assert.Equal(1, Logged("Analytics: Tutorial Step4 "));
         }
