@@ -72,6 +72,7 @@ namespace Example
             briefingUI.SetupLoadingUI();
             scene.Root<WeatherCoordinator>().transform.SetParent(controller.transform, false);
             scene.Root<EndGameCoordinator>().transform.SetParent(controller.transform, false);
+            scene.Root<ReplayCoordinator>().transform.SetParent(controller.transform, false);
 
             Transform commands = controller.InputCoordinator.transform;
             scene.Root<AirplaneMovementCommandController>(typeof(AccelerationAxisInputHandler)).transform.SetParent(commands, false);
@@ -110,6 +111,8 @@ namespace Example
                 Set(stars[i], "star", star);
             }
             Get<Transform>(controller.WeatherController.SkydomeController, "directionalLightPrimary").rotation = Quaternion.Euler(50f, 30f, 0f);
+            Results(controller, stars);
+            Recordables(controller);
 
             scene.Root<BriefingController>();
 
@@ -182,6 +185,88 @@ namespace Example
                 ["BriefingController.bottomTutorialLabelKey"] = "BriefingTutorial",
                 ["BriefingController.bottomLicenseLabelKey"] = "BriefingLicense",
             });
+        }
+
+        // The results' views hold their own labels and buttons; their texts are the table's keys.
+        static void Results(GameplayController controller, List<StarUIReport> stars)
+        {
+            EndGameUIController endGame = controller.EndGameUIController;
+            Transform fail = Get<GameObject>(endGame, "failControlRoot").transform;
+            Transform complete = Get<GameObject>(endGame, "completeControlRoot").transform;
+            Transform report = Get<GameObject>(endGame, "completeControlScoreReport").transform;
+            report.SetParent(complete, false);
+            foreach (string field in new[] { "replayButtonFail", "replayLabelFail", "retryLabelFail", "watchLabelFail", "failedHintLabel", "failedCauseLabel" })
+                Get<Component>(endGame, field).transform.SetParent(fail, false);
+            foreach (string field in new[] { "replayButtonComplete", "replayLabelComplete", "retryLabelComplete", "watchLabelComplete", "perfectUIController" })
+                Get<Component>(endGame, field).transform.SetParent(complete, false);
+            foreach (string field in new[] { "scoreDescriptionLabel", "scorePointsLabel", "scorePointUITable" })
+                Get<Component>(endGame, field).transform.SetParent(report, false);
+            foreach (StarUIReport star in stars)
+            {
+                star.transform.SetParent(report, false);
+                Get<GameObject>(star, "star").GetComponent<UISprite>().spriteName = "Star";
+            }
+            Text(endGame.ScoreDescriptionLabel, "ResultsScore");
+            foreach (string suffix in new[] { "Fail", "Complete" })
+            {
+                Text(Get<UILabel>(endGame, "replayLabel" + suffix), "ResultsReplay");
+                Text(Get<UILabel>(endGame, "retryLabel" + suffix), "ResultsRetry");
+                Text(Get<UILabel>(endGame, "watchLabel" + suffix), "ResultsWatch");
+            }
+            ScorePointUITable table = endGame.ScorePointUITable;
+            ScorePointUIReport[] rows = { table.DamagePercentageUI, table.SpeedUI, table.RollUI, table.PitchUI };
+            string[] keys = { "ResultsDamage", "ResultsSpeed", "ResultsRoll", "ResultsPitch" };
+            for (int i = 0; i < rows.Length; i++)
+            {
+                rows[i].transform.localPosition = new Vector3(0f, -40f * i, 0f);
+                Text(rows[i].DescriptionLabel, keys[i]);
+                Text(rows[i].PointsNameLabel, "ResultsPoints");
+            }
+            GameObject perfect = Get<GameObject>(Get<EndGamePerfectUIController>(endGame, "perfectUIController"), "perfectRoot");
+            perfect.AddComponent<UISprite>().spriteName = "PerfectLanding";
+            Text(perfect.AddComponent<UILabel>(), "ResultsPerfect");
+
+            // Each replay button plays the flight back and shows the video sharing view.
+            Action(Get<UIButton>(endGame, "replayButtonFail").gameObject, UIAction.UIEventCategory.Click,
+                controller.GetComponentInChildren<ReplayCoordinator>(), "OnReplayButtonClicked",
+                controller.RecorderCoordinator, "OnMissionFailedShowKamcordButtonClicked");
+            Action(Get<UIButton>(endGame, "replayButtonComplete").gameObject, UIAction.UIEventCategory.Click,
+                controller.GetComponentInChildren<ReplayCoordinator>(), "OnReplayButtonClicked",
+                controller.RecorderCoordinator, "OnMissionCompletedShowKamcordButtonClicked");
+        }
+
+        // The replay coordinator records the input axis and the HUD buttons, whose UIActions tell
+        // both the HUD and their recordable attribute.
+        static void Recordables(GameplayController controller)
+        {
+            Transform replay = controller.GetComponentInChildren<ReplayCoordinator>().transform;
+            InputAxisRecordableAttribute axis = Child(replay, "InputAxis", Vector3.zero).AddComponent<InputAxisRecordableAttribute>();
+            Set(axis, "inputController", controller.InputController);
+            Set(axis, "component", controller.InputController);
+            Set(axis, "attributeName", "InputAxis");
+            string[,] buttons = { { "flapsButton", "OnFlapsOutButtonClicked" }, { "gearButton", "OnGearDownButtonClicked" },
+                                  { "brakesButton", "OnBrakesButtonPressed" }, { "reverseButton", "OnReverseButtonPressed" } };
+            for (int i = 0; i < buttons.GetLength(0); i++)
+            {
+                UIAction.UIEventCategory category = i < 2 ? UIAction.UIEventCategory.Click : UIAction.UIEventCategory.Press;
+                ButtonToggleRecordableAttribute recordable = Child(replay, buttons[i, 0], Vector3.zero).AddComponent<ButtonToggleRecordableAttribute>();
+                Set(recordable, "eventCategory", category);
+                Set(recordable, "button", Action(Get<GameObject>(controller.InGameUIController, buttons[i, 0]), category,
+                    controller.InGameUIController, buttons[i, 1], recordable, i < 2 ? "OnButtonClicked" : "OnButtonPressed"));
+            }
+        }
+
+        static UIAction Action(GameObject button, UIAction.UIEventCategory category, Component target, string method, Component other, string otherMethod)
+        {
+            UIAction action = button.AddComponent<UIAction>();
+            action.ActionConfigs.Add(new UIActionConfigs { target = target.gameObject, methodName = method, eventCategory = category });
+            action.ActionConfigs.Add(new UIActionConfigs { target = other.gameObject, methodName = otherMethod, eventCategory = category });
+            return action;
+        }
+
+        static void Text(UILabel label, string key)
+        {
+            label.text = Localization.Get(key);
         }
 
         static T Get<T>(object owner, string field)

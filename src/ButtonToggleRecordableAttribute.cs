@@ -68,7 +68,7 @@ public class ButtonToggleRecordableAttribute : RecordableAttribute
 
     public override void SetData()
     {
-        bool clicked = false;
+        bool clicked = (bool)PlaybackData;
         // The Click branch fires only on a false to true change, and only for the Click category.
         if ((clicked == true) && (wasClicked == false) && eventCategory.Equals(UIAction.UIEventCategory.Click))
         {
