@@ -46,6 +46,11 @@ public class GameplayLoader : MonoBehaviour
     /// </summary>
     public void LoadMission(MissionConfigs mission)
     {
+        // Another mission than the one flown starts its status afresh; a retry keeps it.
+        if (mission != Mission)
+        {
+            GameplayStatusController.MainController.ResetStatus();
+        }
         Mission = mission;
         if (!AdsDisabled && AdvertisementController.MainController.IsAdLoaded(AdGameZoneSet, AdZoneSet))
         {

@@ -104,7 +104,7 @@ public class ReplayCoordinator : GameplayComponent
 
     /// <summary>
     /// The results' replay button: the flight starts again where the recorded one began, the
-    /// airplane with no input yet, as when it was placed.
+    /// airplane shown and with no input yet, as when the loader placed it.
     /// </summary>
     public void OnReplayButtonClicked(GameObject sender)
     {
@@ -116,14 +116,15 @@ public class ReplayCoordinator : GameplayComponent
         GameplayController controller = this.Controller;
         controller.StopGameplayBehaviour();
         controller.StopAllEndGameSamples();
-        controller.AirplaneController.transform.position = this.startPosition;
-        controller.AirplaneController.transform.rotation = this.startRotation;
         AirplaneController airplane = controller.AirplaneController;
+        airplane.transform.position = this.startPosition;
+        airplane.transform.rotation = this.startRotation;
         airplane.AccelerationActual = Vector3.zero;
         airplane.Aircraft.inputThrottle_output = 0f;
         airplane.Aircraft.inputFlaps_output = 0f;
         airplane.Aircraft.inputGears_output = 0f;
         airplane.Aircraft.inputBrakes_output = 0f;
+        controller.InGameUIController.SwitchCameraUI(airplane, controller.InGameUIController.CurrentInGameView, controller.AirstripController);
 
         this.IsReplaying = true;
         controller.StartGameplayBehaviour();
