@@ -218,6 +218,7 @@ namespace Example
             string[] keys = { "ResultsDamage", "ResultsSpeed", "ResultsRoll", "ResultsPitch" };
             for (int i = 0; i < rows.Length; i++)
             {
+                rows[i].transform.SetParent(table.ScrollContainer.transform, false);
                 rows[i].transform.localPosition = new Vector3(0f, -40f * i, 0f);
                 Text(rows[i].DescriptionLabel, keys[i]);
                 Text(rows[i].PointsNameLabel, "ResultsPoints");

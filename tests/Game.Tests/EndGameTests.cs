@@ -95,6 +95,12 @@ namespace Game.Tests
             Assert.Equal(1, GameplayStatusController.MainController.RetryCount);
             Program.Tap("BriefingController.OnPlayButtonClicked", null);
             FlyToTheEnd();
+            // Skipped, the report shows the whole table at once and reports no more.
+            Seconds(0.6f);
+            Program.Tap("EndGameCoordinator.OnSkipScoreReportButtonClicked", null);
+            Assert.Equal(4, EngineHost.SceneObjects().Count(o => o.name == "descriptionLabel" && o.activeInHierarchy));
+            Seconds(2f);
+            Assert.Equal("2800", Label("scorePointsLabel"));
             EndGameUIController results = Find<EndGameUIController>();
             results.OnMissionCompletedContinueButtonClicked();
             results.OnMissionCompletedContinueButtonClicked();
