@@ -5,33 +5,12 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class EndGameTests : GameTest
+    public class EndGameTests : FlightTest
     {
-        static readonly Vector3 Level = new Vector3(0f, -0.707f, -0.707f);
-
-        static AirplaneController Airplane
-        {
-            get { return Find<AirplaneController>(); }
-        }
-
-        static void Fly(string city)
-        {
-            MissionBuildingController.MainController.MissionSelected = GameConstants.MainConstants
-                .GetMissionPackConfigsSet(MissionPackSet.Afghanistan).missions.First(m => m.DepartureCityName == city).Copy();
-            Load("Gameplay");
-            Program.Tap("BriefingController.OnPlayButtonClicked", null);
-        }
-
         // The UIAction of the button object of that name.
         static UIAction Button(string name)
         {
             return EngineHost.SceneObjects().First(o => o.name == name && o.GetComponent<UIAction>() != null).GetComponent<UIAction>();
-        }
-
-        static string Label(string name)
-        {
-            GameObject label = EngineHost.SceneObjects().FirstOrDefault(o => o.name == name && o.activeInHierarchy);
-            return label == null ? null : label.GetComponent<UILabel>().text;
         }
 
         static void FlyToTheEnd()

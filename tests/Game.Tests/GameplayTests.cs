@@ -5,31 +5,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class GameplayTests : GameTest
+    public class GameplayTests : FlightTest
     {
-        // The device held at the neutral pitch angle, level.
-        static readonly Vector3 Level = new Vector3(0f, -0.707f, -0.707f);
-
-        static AirplaneController Airplane
-        {
-            get { return Find<AirplaneController>(); }
-        }
-
-        // Selects the pack's mission from that city, loads the gameplay scene for it and taps Play.
-        static void Fly(string city)
-        {
-            MissionBuildingController.MainController.MissionSelected = GameConstants.MainConstants
-                .GetMissionPackConfigsSet(MissionPackSet.Afghanistan).missions.First(m => m.DepartureCityName == city).Copy();
-            Load("Gameplay");
-            Program.Tap("BriefingController.OnPlayButtonClicked", null);
-        }
-
-        static string Label(string name)
-        {
-            GameObject label = EngineHost.SceneObjects().FirstOrDefault(o => o.name == name && o.activeInHierarchy);
-            return label == null ? null : label.GetComponent<UILabel>().text;
-        }
-
         [Fact]
         public void FromTheStartTheBriefingShowsAndPlayStartsAFlightThatTiltSteers()
         {
