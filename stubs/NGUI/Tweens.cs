@@ -9,8 +9,6 @@ public abstract class UITweener : MonoBehaviour
 
     float factor;
 
-    public float tweenFactor { get { return factor; } }
-
     public void ResetToBeginning()
     {
         factor = 0f;

@@ -1,5 +1,5 @@
 // Stand-in for the phone's native toolkit: alerts, the back key, the app rater and the build
-// version. Alerts are written to the log and answered by AnswerAlert; the back key by PressBack;
+// version. Alerts are written to the log (no answer comes, and the back key is never pressed);
 // the app rater agrees unless RatingConditionsMet is cleared.
 using System;
 using UnityEngine;
@@ -31,17 +31,6 @@ public class NativeToolkitManager
     public void ShowQuestionAlertView(string title, string message, string yesButton, string noButton)
     {
         Debug.Log("Alert: " + title + " - " + message + " [" + yesButton + " / " + noButton + "]");
-    }
-
-    /// <summary>The player's answer to the alert: "1" for its first button, "0" for the other.</summary>
-    public void AnswerAlert(string buttonIndex)
-    {
-        EventUtilities.NotifyAction(AlertButtonClicked, buttonIndex);
-    }
-
-    public void PressBack()
-    {
-        EventUtilities.NotifyAction(KeyBackPressed);
     }
 
     public bool AppiRaterRatingConditionsMet()

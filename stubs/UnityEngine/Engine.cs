@@ -79,7 +79,6 @@ namespace UnityEngine
             public MonoBehaviour target;
             public string method;
             public float due;
-            public float repeat;
         }
 
         internal static void Reset()
@@ -506,14 +505,14 @@ namespace UnityEngine
 
         #region Invoke
 
-        internal static void AddInvoke(MonoBehaviour target, string methodName, float time, float repeatRate)
+        internal static void AddInvoke(MonoBehaviour target, string methodName, float time)
         {
             if (!HasMethod(target, methodName, 0))
             {
                 Debug.LogError("Trying to Invoke method: " + target.GetType().Name + "." + methodName + " couldn't be called.");
                 return;
             }
-            invokes.Add(new InvokeEntry { target = target, method = methodName, due = Time.time + Mathf.Max(0f, time), repeat = repeatRate });
+            invokes.Add(new InvokeEntry { target = target, method = methodName, due = Time.time + Mathf.Max(0f, time) });
         }
 
         internal static void CancelInvoke(MonoBehaviour target, string methodName)
@@ -536,8 +535,7 @@ namespace UnityEngine
                     invokes.Remove(entry);
                     continue;
                 }
-                if (entry.repeat > 0f) entry.due += entry.repeat;
-                else invokes.Remove(entry);
+                invokes.Remove(entry);
                 Call(entry.target, entry.method);
             }
         }
