@@ -69,6 +69,11 @@ namespace Example
             PopUp(scene.Shared<LicenseCoordinator>(), "unlockedLicensePopUp", "unlockedLicenseLabel");
             PopUp(scene.Shared<LicenseCoordinator>(), "lockedLicensePopUp", "lockedLicenseLabel");
             PopUp(scene.Shared<PilotRankUICoordinator>(), "rankPopUp", "rankLabel");
+            PopUpButton(scene.Shared<ReloadMissionCoordinator>(), "popUp", "OnCloseButtonClicked");
+            PopUpButton(scene.Shared<ExtraMissionController>(), "popUp", "OnCloseButtonClicked");
+            PopUpButton(scene.Shared<LicenseCoordinator>(), "unlockedLicensePopUp", "OnUnlockedOkButtonClicked", coordinator, "OnLicenseUnlockedOkButtonClicked");
+            PopUpButton(scene.Shared<LicenseCoordinator>(), "lockedLicensePopUp", "OnLockedLaterButtonClicked", coordinator, "OnLicenseLockedLaterButtonClicked");
+            PopUpButton(scene.Shared<PilotRankUICoordinator>(), "rankPopUp", "OnOkButtonClicked", coordinator, "OnRankUnlockedOkButtonClicked");
             RatingPrompt(scene);
 
             scene.Tune(new Dictionary<string, object>
@@ -153,6 +158,20 @@ namespace Example
             GameObject popUp = Field<GameObject>(owner, popUpField);
             Field<UILabel>(owner, labelField).transform.SetParent(popUp.transform, false);
             popUp.SetActive(false);
+        }
+
+        // The pop-up's button: a click calls the pop-up owner's handler, then the coordinator's when given.
+        static void PopUpButton(Component owner, string popUpField, string ownerMethod, Component coordinator = null, string coordinatorMethod = null)
+        {
+            GameObject button = new GameObject("button");
+            button.transform.SetParent(Field<GameObject>(owner, popUpField).transform, false);
+            button.AddComponent<UIButton>();
+            UIAction action = button.AddComponent<UIAction>();
+            action.ActionConfigs.Add(new UIActionConfigs { target = owner.gameObject, methodName = ownerMethod });
+            if (coordinator != null)
+            {
+                action.ActionConfigs.Add(new UIActionConfigs { target = coordinator.gameObject, methodName = coordinatorMethod });
+            }
         }
 
         // A label of a localized text on the object; returns the object.

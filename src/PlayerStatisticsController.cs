@@ -34,11 +34,26 @@ public class PlayerStatisticsController : MonoBehaviour
         return "PlayerStatistics" + playerIndex;
     }
 
-    /// <summary>The stored statistics, or a new player's when none are stored.</summary>
+    /// <summary>
+    /// The stored statistics, or a new player's when none are stored: a new player has the
+    /// licences that need no points active, so passing the first licence's exam unlocks it.
+    /// </summary>
     public PlayerStatistics GetPlayerStatistics(int playerIndex)
     {
         string text = PlayerPrefs.GetString(PrefsKey(playerIndex), string.Empty);
-        return string.IsNullOrEmpty(text) ? new PlayerStatistics() : JsonUtility.FromJson<PlayerStatistics>(text);
+        if (!string.IsNullOrEmpty(text))
+        {
+            return JsonUtility.FromJson<PlayerStatistics>(text);
+        }
+        PlayerStatistics statistics = new PlayerStatistics();
+        foreach (LicenseConfigs configs in GameConstants.MainConstants.LicenseConfigs)
+        {
+            if (configs.poitsToUnlock <= 0)
+            {
+                statistics.ActiveLicenses.Add(configs.licenseSet);
+            }
+        }
+        return statistics;
     }
 
     public void UpdateStatisticsForPlayer(PlayerStatistics statistics, int playerIndex)

@@ -19,9 +19,19 @@ namespace Game.Tests
             return owner.transform.Find(name).GetComponent<UILabel>().text;
         }
 
+        // A pilot who passed the tutorial's licence exam, so no licence pop-up comes before the board.
+        static void PassTutorial()
+        {
+            PlayerStatistics statistics = PlayerStatisticsController.MainController.GetPlayerStatistics(0);
+            statistics.UnlockedLicenses.Add(LicenseSet.LicenseE);
+            statistics.LastUnlockedLicense = LicenseSet.LicenseE;
+            PlayerStatisticsController.MainController.UpdateStatisticsForPlayer(statistics, 0);
+        }
+
         // The main menu with the board's first-time hint already seen, and the pack's board opened.
         static void OpenBoard()
         {
+            PassTutorial();
             PlayerPrefs.SetInt("MissionBoardFirstTimeOpened", 1);
             Load("MainMenu");
             Find<MainMenuUIController>().OpenMissionPack(MissionPackSet.Afghanistan);
@@ -58,6 +68,7 @@ namespace Game.Tests
         [Fact]
         public void MissionBoardShowsTheHintThenFillsThePacksGridAndItsTimersRunUntilItCloses()
         {
+            PassTutorial();
             Load("MainMenu");
             MissionCoordinator coordinator = Find<MissionCoordinator>();
             MissionBoardUIController board = Board;
@@ -209,6 +220,7 @@ namespace Game.Tests
         [Fact]
         public void OfflineTheBoardWaitsHiddenBehindThePopUpUntilTheNetworkIsBack()
         {
+            PassTutorial();
             PlayerPrefs.SetInt("MissionBoardFirstTimeOpened", 1);
             Load("MainMenu");
             InternetUnreachableUIController popUp = Find<MissionCoordinator>().InternetUnreachableHint;
@@ -229,6 +241,7 @@ namespace Game.Tests
         [Fact]
         public void WithNoLandingLeftTheBoardClosesForTheRechargePopUp()
         {
+            PassTutorial();
             PlayerPrefs.SetInt("MissionBoardFirstTimeOpened", 1);
             Load("MainMenu");
             MissionPackStatistics pack = MissionPackStatisticsController.MainController.GetMissionPackStatisticsFromSet(MissionPackSet.Afghanistan);
