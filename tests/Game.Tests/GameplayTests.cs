@@ -21,7 +21,7 @@ namespace Game.Tests
             Assert.Equal("170 km/h", Label("speedLabel"));
             Assert.Equal("5°", Label("pitchLabel"));
             Assert.Equal("0°", Label("rollLabel"));
-            Assert.Equal("OrderFollowFlightPath", Label("orderLabel"));
+            Assert.Equal(Localization.Get("OrderFollowFlightPath"), Label("orderLabel"));
 
             // Tilted right it banks and turns right; tilted back it lifts the nose.
             EngineHost.SetAcceleration(new Vector3(0.3f, -0.707f, -0.707f));
@@ -47,21 +47,21 @@ namespace Game.Tests
 
             // Pressed once the flaps are ready, they are out after the flaps delay.
             EngineHost.SetButton("Flaps", false);
-            Assert.Equal("OrderFlapsOut", Label("orderLabel"));
+            Assert.Equal(Localization.Get("OrderFlapsOut"), Label("orderLabel"));
             EngineHost.SetButton("Flaps", true);
             Frames(1);
             Seconds(2.5f);
             Assert.True(Airplane.FlapsEnabled);
-            Assert.Equal("MsgFlapsReady", Label("messageLabel"));
+            Assert.Equal(Localization.Get("MsgFlapsReady"), Label("messageLabel"));
 
             // The gear needs more throttle to keep the approach speed.
             Seconds(8f);
-            Assert.Equal("OrderGearDown", Label("orderLabel"));
+            Assert.Equal(Localization.Get("OrderGearDown"), Label("orderLabel"));
             Program.Tap("InGameUIController.OnGearDownButtonClicked", null);
             Program.Tap("InGameUIController.OnThrottleSliderChanged", "0.6");
             Seconds(20f);
             Assert.True(Airplane.IsGrounded && Airplane.IsGearDown);
-            Assert.Equal("OrderUseReverseToStop", Label("orderLabel"));
+            Assert.Equal(Localization.Get("OrderUseReverseToStop"), Label("orderLabel"));
 
             EngineHost.SetButton("Brakes", true);
             Frames(2);
@@ -93,7 +93,7 @@ namespace Game.Tests
             Seconds(8f);
             Assert.True(Airplane.TakingDamage);
             Assert.Contains(Find<AntiAirTracerController>().GetComponentsInChildren<ParticleSystem>(), p => p.isPlaying);
-            Assert.Equal("OrderReturnToFlightPath", Label("orderLabel"));
+            Assert.Equal(Localization.Get("OrderReturnToFlightPath"), Label("orderLabel"));
             Assert.Equal((100 - Airplane.LifePercentage) + "%", Label("damagePercentageLabel"));
             Assert.True(Airplane.LifePercentage < 100);
         }
@@ -108,14 +108,14 @@ namespace Game.Tests
                 Frames(1);
             }
             Frames(1);
-            Assert.Equal("AlertEngineFailure", Label("alertLabel"));
+            Assert.Equal(Localization.Get("AlertEngineFailure"), Label("alertLabel"));
 
             Fly("CityKandahar");
             EngineHost.SetAcceleration(Level);
             Seconds(27f);
             Program.Tap("InGameUIController.OnGearDownButtonClicked", null);
             Seconds(2.5f);
-            Assert.Equal("AlertGearFailure", Label("alertLabel"));
+            Assert.Equal(Localization.Get("AlertGearFailure"), Label("alertLabel"));
 
             Fly("CityMazar");
             EngineHost.SetAcceleration(Level);
@@ -123,7 +123,7 @@ namespace Game.Tests
             EngineHost.SetButton("Flaps", true);
             Frames(1);
             Seconds(2.5f);
-            Assert.Equal("AlertFlapsFailure", Label("alertLabel"));
+            Assert.Equal(Localization.Get("AlertFlapsFailure"), Label("alertLabel"));
         }
 
         [Fact]
