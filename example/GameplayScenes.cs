@@ -65,6 +65,11 @@ namespace Example
             scene.Root<AntiAirExplosionController>();
 
             GameplayController controller = scene.Root<GameplayController>();
+            // The camera's own shake moves the 3D camera inside the rig that follows the airplane;
+            // the table below tunes it as it tunes the airplane's.
+            InGameCameraController camera = controller.InGameCameraController;
+            camera.Camera3D.transform.SetParent(camera.ControlledCamera.transform, false);
+            Set(camera, "cameraShake", camera.Camera3D.gameObject.AddComponent<TransformShake>());
             BriefingUIController briefingUI = controller.BriefingUIController;
             controller.InGameUIController.transform.SetParent(briefingUI.IngameUIRoot.transform, false);
             controller.EndGameUIController.transform.SetParent(Get<GameObject>(briefingUI, "endgameUIRoot").transform, false);

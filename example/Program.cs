@@ -9,8 +9,8 @@ namespace Example
 {
     /// <summary>
     /// The start: loads the scene named on the command line, then runs the engine loop on the
-    /// player's actions read from standard input, one a line (frames, tilt, button, tap, show,
-    /// scene). Everything logged is printed as it happens.
+    /// player's actions read from standard input, one a line (frames, tilt, button, tap, type, back,
+    /// alert, network, show, scene). Everything logged is printed as it happens.
     /// </summary>
     public static class Program
     {
@@ -74,6 +74,18 @@ namespace Example
                 case "tap":
                     Tap(words[1], words.Length > 2 ? string.Join(" ", words.Skip(2)) : null);
                     return string.Empty;
+                case "type":
+                    Field(words[1]).value = string.Join(" ", words.Skip(2));
+                    return string.Empty;
+                case "back":
+                    NativeToolkitManager.SharedManager.PressBack();
+                    return string.Empty;
+                case "alert":
+                    NativeToolkitManager.SharedManager.PressAlertButton(int.Parse(words[1], CultureInfo.InvariantCulture));
+                    return string.Empty;
+                case "network":
+                    ConnectionUtilities.InternetReachable = words[1] == "1";
+                    return string.Empty;
                 case "show":
                     return Screen.Show();
                 case "scene":
@@ -87,6 +99,17 @@ namespace Example
         static float Number(string text)
         {
             return float.Parse(text, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>The active input field whose object has that name.</summary>
+        static UIInput Field(string name)
+        {
+            UIInput field = EngineHost.SceneObjects()
+                .Where(o => o.activeInHierarchy && o.name == name)
+                .Select(o => o.GetComponent<UIInput>())
+                .FirstOrDefault(i => i != null);
+            if (field == null) throw new ArgumentException("no active field " + name);
+            return field;
         }
 
         /// <summary>
@@ -118,6 +141,11 @@ namespace Example
             if (type == typeof(string)) return text;
             if (type == typeof(bool)) return text == "1" || text == "true";
             if (type.IsEnum) return Enum.Parse(type, text);
+            if (type == typeof(Vector3))
+            {
+                string[] axes = text.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                return new Vector3(Number(axes[0]), Number(axes[1]), Number(axes[2]));
+            }
             if (type.IsPrimitive) return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
             return null;
         }

@@ -1,6 +1,7 @@
 // Stand-in for the phone's native toolkit: alerts, the back key, the app rater and the build
-// version. Alerts are written to the log (no answer comes, and the back key is never pressed);
-// the app rater agrees unless RatingConditionsMet is cleared.
+// version. Alerts are written to the log; the host presses the back key and the alert's buttons
+// through PressBack and PressAlertButton. The app rater agrees unless RatingConditionsMet is
+// cleared.
 using System;
 using UnityEngine;
 
@@ -22,6 +23,16 @@ public class NativeToolkitManager
     public event Action KeyBackPressed;
 
     public bool RatingConditionsMet = true;
+
+    public void PressBack()
+    {
+        KeyBackPressed?.Invoke();
+    }
+
+    public void PressAlertButton(int index)
+    {
+        AlertButtonClicked?.Invoke(index.ToString());
+    }
 
     public string GetBuildVersion()
     {

@@ -96,6 +96,8 @@ namespace Game.Tests
             Assert.Equal(Localization.Get("OrderReturnToFlightPath"), Label("orderLabel"));
             Assert.Equal((100 - Airplane.LifePercentage) + "%", Label("damagePercentageLabel"));
             Assert.True(Airplane.LifePercentage < 100);
+            Transform camera = Find<GameplayController>().InGameCameraController.Camera3D.transform;
+            Assert.Contains(Enumerable.Range(0, 150), frame => { Frames(1); return camera.localEulerAngles != Vector3.zero; });
         }
 
         [Fact]
