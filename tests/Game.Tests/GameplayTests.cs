@@ -152,6 +152,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheBackKeyPausesAndAsksOnceWhetherToQuit()
+        {
+            Fly("CityKabul");
+            EngineHost.SetAcceleration(Level);
+            Seconds(1f);
+            NativeToolkitManager.SharedManager.PressBack();
+            NativeToolkitManager.SharedManager.PressBack();
+            Assert.Equal(1, Logged("Alert: Flight - Do you want to quit the game? [Yes / Back]"));
+            Assert.True(Time.timeScale < 0.001f);
+
+            NativeToolkitManager.SharedManager.PressAlertButton(0);
+            Vector3 position = Airplane.transform.position;
+            Seconds(1f);
+            Assert.Equal(position, Airplane.transform.position);
+            Assert.False(EngineHost.QuitRequested);
+
+            NativeToolkitManager.SharedManager.PressBack();
+            NativeToolkitManager.SharedManager.PressAlertButton(1);
+            Assert.Equal(2, Logged("Alert: Flight"));
+            Assert.True(EngineHost.QuitRequested);
+        }
+
+        [Fact]
         public void ThePauseMenuPausesSwitchesViewsFliesTheAutopilotCalibratesRestartsAndExits()
         {
             Fly("CityKabul");
