@@ -189,6 +189,8 @@ namespace Example
                 ["BriefingController.bottomMissionLabelKey"] = "BriefingMission",
                 ["BriefingController.bottomTutorialLabelKey"] = "BriefingTutorial",
                 ["BriefingController.bottomLicenseLabelKey"] = "BriefingLicense",
+                ["BriefingController.topTutorialLabelKey"] = "BriefingTutorialTop",
+                ["BriefingController.topLicenseLabelKey"] = "BriefingLicenseTop",
             });
         }
 

@@ -49,9 +49,12 @@ namespace Example
             scene.Tune(new Dictionary<string, object>
             {
                 ["BriefingController.airplaneSprites"] = airplanes,
+                ["BriefingController.topMissionLabelKey"] = "BriefingMissionTop",
                 ["BriefingController.bottomMissionLabelKey"] = "BriefingMission",
                 ["BriefingController.bottomTutorialLabelKey"] = "BriefingTutorial",
                 ["BriefingController.bottomLicenseLabelKey"] = "BriefingLicense",
+                ["BriefingController.topTutorialLabelKey"] = "BriefingTutorialTop",
+                ["BriefingController.topLicenseLabelKey"] = "BriefingLicenseTop",
             });
         }
 

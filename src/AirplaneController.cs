@@ -1056,7 +1056,7 @@ public class AirplaneController : MonoBehaviour
 
         StartCoroutine(PlayRapidFireExplosions(damage));
 
-        currentHP -= damage;
+        currentHP = Mathf.Max(currentHP - damage, 0f);
         EventUtilities.NotifyAction(AirplaneHit, lastPercent, LifePercentage);
 
         if (currentHP <= 0f)
@@ -1699,7 +1699,7 @@ public class AirplaneController : MonoBehaviour
 
     public void UpdateReverseThrottlePitch(float reverseThrottle)
     {
-        float rangeFactor = currentTerrainConfigs.maxReverseFactor * landingSlowFactorReverse;
+        float rangeFactor = currentTerrainConfigs.maxReverseFactor * LandingSlowFactorReverse;
         // The range runs from the minimum to the terrain-scaled maximum, and a zero-width range
         // pins the pitch to 0.2.
         float range = reverseThrottleValueMax * rangeFactor - reverseThrottleValueMin;

@@ -18,9 +18,13 @@ public class AntiAirExplosionController : MonoBehaviour
 	#region Unity Methods
 	public void OnEnable()
 	{
-		// Subscribed every time the object is enabled and never removed, so repeated enable cycles
-		// add duplicate handlers.
+		// Subscribed while enabled; OnDisable removes it.
 		this.AirplaneController.WillTakeStructuralDamage += AirplaneWillTakeStructuralDamage;
+	}
+
+	public void OnDisable()
+	{
+		this.AirplaneController.WillTakeStructuralDamage -= AirplaneWillTakeStructuralDamage;
 	}
 
 

@@ -96,15 +96,18 @@ public class BriefingController : MonoBehaviour
             // LicenseE is the tutorial mission, so it gets the tutorial text.
             if (mission.LicenseSet.Equals(LicenseSet.LicenseE))
             {
+                LocalizationUtilities.LocalizeLabel(this.topLabel, this.topTutorialLabelKey);
                 LocalizationUtilities.LocalizeLabel(this.bottomLabel, this.bottomTutorialLabelKey);
             }
             else
             {
+                LocalizationUtilities.LocalizeLabel(this.topLabel, this.topLicenseLabelKey);
                 LocalizationUtilities.LocalizeLabel(this.bottomLabel, this.bottomLicenseLabelKey);
             }
         }
         else
         {
+            LocalizationUtilities.LocalizeLabel(this.topLabel, this.topMissionLabelKey);
             LocalizationUtilities.LocalizeLabel(this.bottomLabel, this.bottomMissionLabelKey);
         }
     }

@@ -181,6 +181,7 @@ public class EndGameUIController : MonoBehaviour {
 	{
 		CancelInvoke("StartPerfectAnimation");
 		CancelInvoke("PlayEndGameLoop");
+		CancelInvoke("ShowRetryWatchLabelIfNeeded");
 		EndListeningToScoreTableEvents();
 	}
 
@@ -226,8 +227,9 @@ public class EndGameUIController : MonoBehaviour {
 			watchLabelFail.gameObject.SetActive(false);
 		}
 
-		// Reschedules itself every 0.1 s so the watch label follows the ad becoming ready. This
-		// loop is not cancelled by ResetUI, StopIU or OnDisable.
+		// Reschedules itself every 0.1 s so the watch label follows the ad becoming ready; one loop
+		// runs however many setups start it, until StopIU.
+		CancelInvoke("ShowRetryWatchLabelIfNeeded");
 		Invoke("ShowRetryWatchLabelIfNeeded", 0.1f);
 	}
 

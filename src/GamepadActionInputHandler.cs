@@ -20,13 +20,15 @@ public class GamepadActionInputHandler : InputHandler<ActionCommandController> {
       // While the command cannot execute, lastIsPressed is frozen, so a change during that time
       // fires on the first update once it can.
       if (!IsEnabled || !Command.CanExecute) return;
-      UpdateActionClick(); UpdateActionPressed(); UpdateActionValueChanged();
+      UpdateActionPressed(); UpdateActionValueChanged();
     }
 
     public void Update() {
-      if (fixedUpdate) return;
       if (!IsEnabled || !Command.CanExecute) return;
-      UpdateActionClick(); UpdateActionPressed(); UpdateActionValueChanged();
+      // A button-down holds for one frame only, so clicks are read on frames even with fixedUpdate.
+      UpdateActionClick();
+      if (fixedUpdate) return;
+      UpdateActionPressed(); UpdateActionValueChanged();
     }
 
     public override void Reset() {

@@ -160,11 +160,10 @@ public class InGameUICoordinator : GameplayComponent{
 		ui.ActivateOnScreenMessage();
 		ui.ActivateOnScreenAlert();
 		
-		// Velocity change since last frame divided by the fixed step gives acceleration per
-		// second, e.g. a change of 0.2 in velocity over a 0.02 s step is 10 per second; this
-		// assumes Update runs once per fixed step.
+		// Velocity change since last frame divided by the frame's time gives acceleration per
+		// second, e.g. a change of 0.2 in velocity over a 0.02 s frame is 10 per second.
 		Vector3 acceleration=(Controller.AirplaneController.AircraftBody.velocity-velocityLast);
-		Vector3 accelerationPerSecond=acceleration/Time.fixedDeltaTime;
+		Vector3 accelerationPerSecond=acceleration/Time.deltaTime;
 		// The slider is enabled only for the moment its value is written, so the UI shows zero
 		// throttle without the player being able to move it while grounded.
 		if(Controller.AirplaneController.IsGrounded){
@@ -259,8 +258,6 @@ public class InGameUICoordinator : GameplayComponent{
 			Invoke("ActivateRollFailure",rollFailureDelay);
 		}
 		
-		// engineFailureEnabled is never cleared in ResetInGameUI, so after one engine failure it
-		// is not scheduled again in later flights on this component.
 		if(!engineFailureEnabled && supportEngineFailure && distanceRatioPassed>engineFailureDistance){
 			Controller.AirplaneController.NotifyWillTakeStructuralDamage(engineDamageDelay);
 			
@@ -290,6 +287,7 @@ public class InGameUICoordinator : GameplayComponent{
 		rollFailureEnabled=false;
 		altitudeFailureEnabled=false;
 		windFailureEnabled=false;
+		engineFailureEnabled=false;
 		
 		MissionConfigs missionSelected=MissionBuildingController.MainController.MissionSelected;
 		
@@ -532,13 +530,13 @@ public class InGameUICoordinator : GameplayComponent{
 	}
 	
 	/// <summary>
-	/// A crack appears for each threshold strictly crossed by this hit, e.g. going from 80 to 55
-	/// crosses 75 and 60 but not 55 itself; each used crack object is removed from GlassDamages so
+	/// A crack appears for each threshold crossed or reached by this hit, e.g. going from 80 to 55
+	/// crosses 75 and 60 and reaches 55; each used crack object is removed from GlassDamages so
 	/// it is never picked again.
 	/// </summary>
 	private void ManageGlassDamage(int preDamageHpPercentage, int currentHpPercentage){
 		foreach(int damagePercentageActivation in Controller.InGameUIController.GlassDamagesPercentageActivation){
-			if(preDamageHpPercentage>damagePercentageActivation && currentHpPercentage<damagePercentageActivation){
+			if(preDamageHpPercentage>damagePercentageActivation && currentHpPercentage<=damagePercentageActivation){
 				float scaleFactor=Random.Range(1.2f,2f);
 				// Random.Range with int bounds excludes the upper bound, so both indexes stay in
 				// range, as long as both lists are non-empty.

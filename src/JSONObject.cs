@@ -37,8 +37,8 @@ public class JSONObject
     public JSONObject() { }
 
     /// <summary>
-    /// Parses through MiniJSON; a parse result that is not a known scalar or list becomes an
-    /// OBJECT.
+    /// Parses through MiniJSON; a null result (JSON null, or text that is not JSON) gives NULL, and
+    /// any other that is not a known scalar or list an OBJECT.
     /// </summary>
     public JSONObject(string jsonStr) : this(Json.Deserialize(jsonStr)) {}
 
@@ -62,9 +62,9 @@ public class JSONObject
                 list.Add(j);
             }
         } else {
-            // Anything else, null included, becomes an OBJECT. A value that is not a dictionary
-            // leaves it empty, so JSON null reads back as an empty object rather than NULL.
-            type = Type.OBJECT;
+            // Null stays NULL; anything else becomes an OBJECT, left empty for a value that is not a
+            // dictionary.
+            type = obj == null ? Type.NULL : Type.OBJECT;
             Dictionary<string, object> tmp = obj as Dictionary<string, object>;
             if(tmp == null) return;
             foreach (KeyValuePair<string, object> kvp in tmp) {
@@ -229,7 +229,11 @@ public class JSONObject
             return this.PrintList();
         }
 
-        // NULL nodes print as {} because they fall through to the dictionary branch.
+        if (type == Type.NULL)
+        {
+            return "null";
+        }
+
         return this.PrintDict();
     }
 
@@ -265,9 +269,7 @@ public class JSONObject
                 builder.Append(",");
             }
 
-            // Keys are written without escaping, so a key containing a quote or backslash produces
-            // invalid JSON.
-            builder.Append("\"").Append(pair.Key).Append("\":").Append(pair.Value.Print());
+            builder.Append(Json.Serialize(pair.Key)).Append(":").Append(pair.Value.Print());
             first = false;
         }
 
@@ -299,6 +301,11 @@ public class JSONObject
             // text.
             return Json.Serialize(list);
 
+        }
+
+        if (type == Type.NULL)
+        {
+            return "null";
         }
 
         return Json.Serialize(dict);

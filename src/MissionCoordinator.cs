@@ -855,6 +855,7 @@ public class MissionCoordinator : LifecycleHandler
 			missionBoardUIController.MissionBoard.alpha = 0;
 			missionBoardUIController.Back.alpha = 0;
 			InternetUnreachableHint.MissionPackSet = missionPackSet;
+			InternetUnreachableHint.InternetReached -= DeactivatePopup;
 			InternetUnreachableHint.InternetReached += DeactivatePopup;
 			InternetUnreachableHint.gameObject.SetActive(true);
 		}

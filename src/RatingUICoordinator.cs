@@ -63,9 +63,9 @@ public class RatingUICoordinator : MonoBehaviour
 		int successfulLandings 		= PlayerStatisticsController.MainController.GetPlayerStatistics(0).MissionsPassed;
 		
 		int nextRateLandings 		= PlayerPrefsUtilities.GetInt("RatingNextRateLandings", RemoteConfiguration.MainController.NextRateLandings);
-		// With no stored value the last count defaults to the current one, so the difference is 0
-		// and the first prompt needs NextRateLandings of 0 or less.
-		int lastRateLandings 		= PlayerPrefsUtilities.GetInt("RatingLastRateLandings", successfulLandings);
+		// With no stored value the landings are counted from none, so the first prompt comes after
+		// NextRateLandings successful landings.
+		int lastRateLandings 		= PlayerPrefsUtilities.GetInt("RatingLastRateLandings", 0);
 		
 		DebugLog.ForceLog("M2 [RatingUICoordinator]: AreGameConditionsMet successfulLandings "
 			+ successfulLandings + " nextRateLandings " + nextRateLandings + " lastRateLandings " + lastRateLandings ) ;

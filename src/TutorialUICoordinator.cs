@@ -95,8 +95,8 @@ public class TutorialUICoordinator: MonoBehaviour {
     public void OnForwardButtonPressed(GenericTutorialHintController sender, bool stepsOver)
     {
         this.UIControllerButtonPressed(stepsOver);
-        // Runs on every forward press, including the last one, so analyticsTutorialEventSets needs
-        // one entry for enabling plus one per press or the index goes past the end.
+        // Runs on every forward press, including the last one: analyticsTutorialEventSets holds one
+        // entry for enabling plus one per step, and presses past them send nothing.
         NotifyTutorialAnalitics();
     }
 
@@ -107,8 +107,9 @@ public class TutorialUICoordinator: MonoBehaviour {
 
     private void NotifyTutorialAnalitics()
     {
+        if (analyticsIndex >= analyticsTutorialEventSets.Count) return;
         AnalyticsController.MainController.NotifyAnalyticEvent(AnalyticsMainEventSet.Tutorial, analyticsTutorialEventSets[analyticsIndex], 0f);
-        // Not wrapped or clamped; it resets only in OnEnable.
+        // It resets only in OnEnable.
         analyticsIndex++;
     }
     #endregion

@@ -14,8 +14,8 @@ public class RemoteConfiguration
 
     public bool ShouldDisplayRetryWatchVideoLabel { get { return true; } }
 
-    /// <summary>0: the first prompt may come after the first completed mission.</summary>
-    public int NextRateLandings { get { return 0; } }
+    /// <summary>The first prompt comes after this many successful landings.</summary>
+    public int NextRateLandings { get { return 3; } }
 
     public int NextRateLandingsLater { get { return 5; } }
 

@@ -129,6 +129,7 @@ namespace Game.Tests
             EngineHost.SetAcceleration(new Vector3(-0.5f, 0f, -1f));
             Button("replayButtonComplete").OnClick();
             Assert.Equal(start, Airplane.transform.position);
+            Assert.False(Find<EndGameUIController>().IsInvoking("ShowRetryWatchLabelIfNeeded"));
             Assert.Null(Label("scorePointsLabel"));
             Seconds(4f);
             Assert.Equal(turned, Airplane.transform.position);

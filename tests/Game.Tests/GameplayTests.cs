@@ -98,6 +98,12 @@ namespace Game.Tests
             Assert.True(Airplane.LifePercentage < 100);
             Transform camera = Find<GameplayController>().InGameCameraController.Camera3D.transform;
             Assert.Contains(Enumerable.Range(0, 150), frame => { Frames(1); return camera.localEulerAngles != Vector3.zero; });
+
+            // A hit beyond the health left reports none left.
+            int reported = -1;
+            Airplane.AirplaneHit += (before, after) => reported = after;
+            Airplane.TakeDamage(Airplane.CurrentHP + 50f);
+            Assert.Equal(0, reported);
         }
 
         [Fact]
@@ -111,6 +117,12 @@ namespace Game.Tests
             }
             Frames(1);
             Assert.Equal(Localization.Get("AlertEngineFailure"), Label("alertLabel"));
+
+            // Its replay flies on the same components, and the engine fails again.
+            Assert.Contains(Enumerable.Range(0, 5000), frame => { Frames(1); return Find<GameplayController>().IsEndGamePhase; });
+            Program.Tap("UIAction.OnClick", null);
+            Assert.False(Airplane.EngineFailure.enabled);
+            Assert.Contains(Enumerable.Range(0, 1500), frame => { Frames(1); return Airplane.EngineFailure.enabled; });
 
             Fly("CityKandahar");
             EngineHost.SetAcceleration(Level);

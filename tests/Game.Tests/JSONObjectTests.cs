@@ -16,9 +16,8 @@ namespace Game.Tests
             Assert.True(json["packs"].IsArray);
             Assert.Equal(1f, json["packs"][0].f);
             Assert.Equal("two", json["packs"][1].ToString());
-            // JSON null reads back as an empty object.
-            Assert.Equal(JSONObject.Type.OBJECT, json["none"].type);
-            Assert.Equal("{\"name\":\"pilot\",\"score\":2.5,\"ok\":true,\"packs\":[1,\"two\"],\"none\":{}}", json.Print());
+            Assert.True(json["none"].IsNull);
+            Assert.Equal("{\"name\":\"pilot\",\"score\":2.5,\"ok\":true,\"packs\":[1,\"two\"],\"none\":null}", json.Print());
         }
 
         [Fact]

@@ -184,6 +184,8 @@ namespace Game.Tests
             Assert.False(prompt.activeSelf);
 
             NativeToolkitManager.SharedManager.RatingConditionsMet = true;
+            Fly(0, MissionStatusSet.Completed, 2);
+            Assert.False(Find<RatingUIController>().transform.Find("ratingUI").gameObject.activeSelf);
             Fly(0, MissionStatusSet.Failed, 3);
             Assert.False(Find<RatingUIController>().transform.Find("ratingUI").gameObject.activeSelf);
             Fly(0, MissionStatusSet.Completed, 3);

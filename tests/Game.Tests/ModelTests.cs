@@ -42,6 +42,12 @@ namespace Game.Tests
             Assert.Equal(0, stored.LandingsUnlocked);
             Assert.Equal(pack.CountdownStartTime, stored.CountdownStartTime);
             Assert.True(stored.IsPlayable);
+
+            // Until the app's start time is set, the countdown is not valid; then it starts anew.
+            Assert.False(stored.CountdownStartTimeValid);
+            MissionPackStatisticsController.MainController.Initialize();
+            Frames(1);
+            Assert.True(MissionPackStatisticsController.MainController.GetMissionPackStatisticsFromSet(MissionPackSet.Afghanistan).CountdownStartTimeValid);
         }
 
         [Fact]

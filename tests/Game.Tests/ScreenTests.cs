@@ -54,6 +54,7 @@ namespace Game.Tests
             Assert.True(loadingIcon.activeSelf && !startButton.activeSelf);
             Assert.Equal(1f, Child<UISprite>(briefing, "AircraftE").alpha);
             Assert.Equal(0f, Child<UISprite>(briefing, "AircraftD").alpha);
+            Assert.Equal(Localization.Get("BriefingTutorialTop"), Child<UILabel>(briefing, "topLabel").text);
             Assert.Equal(Localization.Get("BriefingTutorial"), Child<UILabel>(briefing, "bottomLabel").text);
 
             briefing.OnPlayButtonClicked();
@@ -70,6 +71,7 @@ namespace Game.Tests
             briefing.gameObject.SetActive(false);
             briefing.gameObject.SetActive(true);
             Assert.True(loadingIcon.activeSelf && !startButton.activeSelf);
+            Assert.Equal(Localization.Get("BriefingMissionTop"), Child<UILabel>(briefing, "topLabel").text);
             Assert.Equal(Localization.Get("BriefingMission"), Child<UILabel>(briefing, "bottomLabel").text);
         }
 
