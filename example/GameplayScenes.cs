@@ -185,13 +185,8 @@ namespace Example
                     new MissionFailedCauseConfigsSet { missionFailedCauseSet = MissionFailedCauseSet.ErrorCause10, titleKey = "FailedCrash", hintKey = "FailedCrashHint" },
                 },
                 ["EndGameCoordinator.noPenalityKey"] = "NoPenalty",
-                ["BriefingController.topMissionLabelKey"] = "BriefingMissionTop",
-                ["BriefingController.bottomMissionLabelKey"] = "BriefingMission",
-                ["BriefingController.bottomTutorialLabelKey"] = "BriefingTutorial",
-                ["BriefingController.bottomLicenseLabelKey"] = "BriefingLicense",
-                ["BriefingController.topTutorialLabelKey"] = "BriefingTutorialTop",
-                ["BriefingController.topLicenseLabelKey"] = "BriefingLicenseTop",
             });
+            scene.Tune(BriefingLabelKeys);
         }
 
         // The results' views hold their own labels and buttons; their texts are the table's keys.

@@ -49,14 +49,20 @@ namespace Example
             scene.Tune(new Dictionary<string, object>
             {
                 ["BriefingController.airplaneSprites"] = airplanes,
-                ["BriefingController.topMissionLabelKey"] = "BriefingMissionTop",
-                ["BriefingController.bottomMissionLabelKey"] = "BriefingMission",
-                ["BriefingController.bottomTutorialLabelKey"] = "BriefingTutorial",
-                ["BriefingController.bottomLicenseLabelKey"] = "BriefingLicense",
-                ["BriefingController.topTutorialLabelKey"] = "BriefingTutorialTop",
-                ["BriefingController.topLicenseLabelKey"] = "BriefingLicenseTop",
             });
+            scene.Tune(BriefingLabelKeys);
         }
+
+        // The briefing's texts by mission kind, in the Gameplay scene and on the screen alone.
+        static readonly Dictionary<string, object> BriefingLabelKeys = new Dictionary<string, object>
+        {
+            ["BriefingController.topMissionLabelKey"] = "BriefingMissionTop",
+            ["BriefingController.bottomMissionLabelKey"] = "BriefingMission",
+            ["BriefingController.bottomTutorialLabelKey"] = "BriefingTutorial",
+            ["BriefingController.bottomLicenseLabelKey"] = "BriefingLicense",
+            ["BriefingController.topTutorialLabelKey"] = "BriefingTutorialTop",
+            ["BriefingController.topLicenseLabelKey"] = "BriefingLicenseTop",
+        };
 
         static void SelectionUIControllerScene(SceneBuilder scene)
         {
