@@ -724,8 +724,8 @@ public class GameplayController : MonoBehaviour
     public void NotifyMissionAnalyticsSuccessDamage()
     {
         // Only reports damage when it is positive; zero or negative damage sends no event.
-        int str = this.scoreCoordinator.Damage;
-        if (str <= 0)
+        int damage = this.scoreCoordinator.Damage;
+        if (damage <= 0)
         {
             return;
         }
@@ -739,7 +739,7 @@ public class GameplayController : MonoBehaviour
             AnalyticsController.MainController.NotifyAnalyticEvent(
                 AnalyticsMainEventSet.Scenery_Tutorial,
                 AnalyticsMinorSceneryEventSet.ResultsSuccessDamage,
-                str
+                damage
             );
         }
         else
@@ -748,7 +748,7 @@ public class GameplayController : MonoBehaviour
                 missionConfigs.IsExtraMission ? AnalyticsMainEventSet.SceneryExtra : AnalyticsMainEventSet.Scenery,
                 missionConfigs.MissionPackSet,
                 AnalyticsMinorSceneryEventSet.ResultsSuccessDamage,
-                str
+                damage
             );
         }
     }

@@ -60,8 +60,8 @@ public class GlidepathController : MonoBehaviour
     private static Vector3 NearestOnSegment(Vector3 start, Vector3 end, Vector3 position)
     {
         Vector3 segment = end - start;
-        float length = segment.sqrMagnitude;
-        float t = length > 0f ? Mathf.Clamp01(Vector3.Dot(position - start, segment) / length) : 0f;
+        float sqrLength = segment.sqrMagnitude;
+        float t = sqrLength > 0f ? Mathf.Clamp01(Vector3.Dot(position - start, segment) / sqrLength) : 0f;
         return start + segment * t;
     }
 }

@@ -261,10 +261,10 @@ public class MissionCoordinator : LifecycleHandler
 	{
 		int missionSlotsCount = MissionGridUIController.MissionSlots.Count;
 		// Expects selectedMissionPackConfigs to be set by PrepareMissionBoard beforehand.
-		MissionPackConfigs missionConfigs = selectedMissionPackConfigs.missionPackConfigs;
+		MissionPackConfigs missionPackConfigs = selectedMissionPackConfigs.missionPackConfigs;
 		for (int i = 0; i < missionSlotsCount; i++) {
 			MissionSlotUIController missionSlot = MissionGridUIController.MissionSlots[i];
-			missionSlot.MissionPackConfigs = missionConfigs;
+			missionSlot.MissionPackConfigs = missionPackConfigs;
 			missionSlot.RefreshSlot();
 		}
 	}
@@ -328,8 +328,8 @@ public class MissionCoordinator : LifecycleHandler
 		}
 		// Random.value is in [0, 1], so about 70% of new missions start OnTime and about 30% start
 		// as Mayday.
-		bool isMission = UnityEngine.Random.value >= 0.3f;
-		newMission.Status = isMission ? MissionStatusSet.OnTime : MissionStatusSet.Mayday;
+		bool startsOnTime = UnityEngine.Random.value >= 0.3f;
+		newMission.Status = startsOnTime ? MissionStatusSet.OnTime : MissionStatusSet.Mayday;
 		return newMission;
 	}
 

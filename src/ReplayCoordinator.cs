@@ -63,12 +63,12 @@ public class ReplayCoordinator : GameplayComponent
 
         if (!this.IsReplaying)
         {
-            foreach (KeyValuePair<RecordableAttribute, List<RecordingStep>> attribute in this.recording)
+            foreach (KeyValuePair<RecordableAttribute, List<RecordingStep>> entry in this.recording)
             {
-                RecordingStep step = attribute.Key.RecordData(this.elapsedTime);
+                RecordingStep step = entry.Key.RecordData(this.elapsedTime);
                 if (step != null)
                 {
-                    attribute.Value.Add(step);
+                    entry.Value.Add(step);
                 }
             }
         }
@@ -86,18 +86,18 @@ public class ReplayCoordinator : GameplayComponent
             return;
         }
 
-        foreach (KeyValuePair<RecordableAttribute, List<RecordingStep>> attribute in this.recording)
+        foreach (KeyValuePair<RecordableAttribute, List<RecordingStep>> entry in this.recording)
         {
-            List<RecordingStep> steps = attribute.Value;
-            int index = this.playbackIndex[attribute.Key];
+            List<RecordingStep> steps = entry.Value;
+            int index = this.playbackIndex[entry.Key];
             while (index + 1 < steps.Count && steps[index + 1].time <= this.elapsedTime)
             {
                 index++;
             }
-            this.playbackIndex[attribute.Key] = index;
+            this.playbackIndex[entry.Key] = index;
             if (steps.Count > 0)
             {
-                attribute.Key.PlaybackStep(this.elapsedTime, steps[index], steps[Mathf.Min(index + 1, steps.Count - 1)]);
+                entry.Key.PlaybackStep(this.elapsedTime, steps[index], steps[Mathf.Min(index + 1, steps.Count - 1)]);
             }
         }
     }

@@ -238,11 +238,11 @@ public class SelectionUIController : MonoBehaviour
 		{
 			// float.Parse throws on text that is not a number; the checks above only rule out null
 			// and empty text.
-			float num = float.Parse(this.NoWindZoneTop);
-			float num2 = float.Parse(this.NoWindZoneBottom);
-			if (num2 > num)
+			float top = float.Parse(this.NoWindZoneTop);
+			float bottom = float.Parse(this.NoWindZoneBottom);
+			if (bottom > top)
 			{
-				this.noWindZoneBottomInput.value = (num - 1f).ToString();
+				this.noWindZoneBottomInput.value = (top - 1f).ToString();
 			}
 		}
 	}
@@ -255,11 +255,11 @@ public class SelectionUIController : MonoBehaviour
 	{
 		if (this.NoWindZoneBottom != null && this.NoWindZoneBottom != string.Empty && this.NoWindZoneTop != null && this.NoWindZoneTop != string.Empty)
 		{
-			float num = float.Parse(this.NoWindZoneTop);
-			float num2 = float.Parse(this.NoWindZoneBottom);
-			if (num2 > num)
+			float top = float.Parse(this.NoWindZoneTop);
+			float bottom = float.Parse(this.NoWindZoneBottom);
+			if (bottom > top)
 			{
-				this.noWindZoneBottomInput.value = (num - 1f).ToString();
+				this.noWindZoneBottomInput.value = (top - 1f).ToString();
 			}
 		}
 	}

@@ -57,10 +57,10 @@ public class WeatherCoordinator : GameplayComponent {
       // km/h the volume is zero, and above that it is full.
       float normalizedWindForce = (currentWindValue - minWindForceValue) / (maxWindForceValue - minWindForceValue);
       normalizedWindForce = Mathf.Clamp01(normalizedWindForce);
-      float pitchWithRadius = Mathf.Lerp(0f, 1f, normalizedWindForce);
-      AudioController.MainController.SetAudioSourcePitch(Controller.WeatherController.WindAudioSource, pitchWithRadius);
-      float volumeWithRadius = normalizedWindForce > 0f ? 1f : 0f;
-      AudioController.MainController.SetAudioSourceVolume(Controller.WeatherController.WindAudioSource, volumeWithRadius);
+      float windPitch = Mathf.Lerp(0f, 1f, normalizedWindForce);
+      AudioController.MainController.SetAudioSourcePitch(Controller.WeatherController.WindAudioSource, windPitch);
+      float windVolume = normalizedWindForce > 0f ? 1f : 0f;
+      AudioController.MainController.SetAudioSourceVolume(Controller.WeatherController.WindAudioSource, windVolume);
 
       // Runs after the pitch and volume are set, so calm weather stops the loop even if the wind
       // value is high.
