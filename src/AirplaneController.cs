@@ -280,11 +280,11 @@ public class AirplaneController : MonoBehaviour
         {
             if (IsInternalCamera)
             {
-                explosionsPositions = new ChildComponentList<Transform>(FirstPersonExplosionsPlaceHolder.gameObject, true);
+                explosionsPositions = new ChildComponentList<Transform>(FirstPersonExplosionsPlaceHolder, true);
             }
             else
             {
-                explosionsPositions = new ChildComponentList<Transform>(ThirdPersonExplosionsPlaceHolder.gameObject, true);
+                explosionsPositions = new ChildComponentList<Transform>(ThirdPersonExplosionsPlaceHolder, true);
             }
 
             return explosionsPositions;
@@ -360,8 +360,7 @@ public class AirplaneController : MonoBehaviour
             float rudderValue = Mathf.Clamp(accelerationActual.x * (rudderRangeScale * landingFactor), -1f, 1f);
             // Maps −1 to 1 onto 0 to 1, where 0.5 is centred. Example: tilt 0.2 with a scale of 2
             // gives 0.4, which maps to 0.7.
-            float rudder = (1f + rudderValue) * 0.5f;
-            return rudder;
+            return (1f + rudderValue) * 0.5f;
 
         }
     }
@@ -377,8 +376,7 @@ public class AirplaneController : MonoBehaviour
         get
         {
             float elevatorValue = Mathf.Clamp(accelerationActual.y * elevatorRangeScale, -1f, 1f);
-            float elevator = GameUtilities.GetAxisYFactor(elevatorValue, accelerationActual.z, neutralPitchAngle);
-            return elevator;
+            return GameUtilities.GetAxisYFactor(elevatorValue, accelerationActual.z, neutralPitchAngle);
         }
     }
 
@@ -387,8 +385,7 @@ public class AirplaneController : MonoBehaviour
         get
         {
             float aileronsValue = Mathf.Clamp(accelerationActual.x * aileronsRangeScale, -1f, 1f);
-            float aileron = (1f + aileronsValue) * 0.5f;
-            return aileron;
+            return (1f + aileronsValue) * 0.5f;
         }
     }
 
@@ -1040,8 +1037,7 @@ public class AirplaneController : MonoBehaviour
             Vector3 idealPosition = glidepath.GetIdealPosition(this, airstrip);
             float airplaneDistance = Vector3.Distance(CameraParentInternal.position, idealPosition);
             // Example: min 50, max 150 and a distance of 100 give (100 − 50) / 100 = 0.5.
-            float distanceFactor = (airplaneDistance - distanceMin) / (distanceMax - distanceMin);
-            return distanceFactor;
+            return (airplaneDistance - distanceMin) / (distanceMax - distanceMin);
         }
     }
 
@@ -1127,7 +1123,7 @@ public class AirplaneController : MonoBehaviour
     private void HideAirplaneMesh()
     {
         airplaneShadow.gameObject.SetActive(false);
-        aircraftModelViewRoot.gameObject.SetActive(false);
+        aircraftModelViewRoot.SetActive(false);
     }
 
     public void SetupAirplane(MissionConfigs mission)
@@ -1409,15 +1405,15 @@ public class AirplaneController : MonoBehaviour
 
         // The bank angle is absolute, mapped straight from the smoothed input, where 0.5 means
         // level. Example: a range of 45 and a value of 0.75 give 22.5°, which is applied negated.
-        float aircraftXRotation = Mathf.Lerp(-rotationZAngleRange, rotationZAngleRange, rollSmoothValue);
+        float aircraftZRotation = Mathf.Lerp(-rotationZAngleRange, rotationZAngleRange, rollSmoothValue);
         float aircraftYFactor = Mathf.Lerp(-rotationYFactorRange, rotationYFactorRange, aileronsSmoothValue);
 
-        Vector3 newLocalRotation = transform.localRotation.eulerAngles;
+        Vector3 currentLocalRotation = transform.localRotation.eulerAngles;
         float deltaLocalRotationY = Time.fixedDeltaTime * aircraftYFactor;
         // Yaw is accumulated in lastRotationLocalY instead of being read back from eulerAngles.
         // The heading is therefore whatever this method last wrote.
         float rotationY = lastRotationLocalY + deltaLocalRotationY;
-        Vector3 targetRotation = new Vector3(newLocalRotation.x, rotationY, -aircraftXRotation);
+        Vector3 targetRotation = new Vector3(currentLocalRotation.x, rotationY, -aircraftZRotation);
         Quaternion newRotation = Quaternion.Euler(targetRotation);
         transform.localRotation = newRotation;
 
@@ -1440,10 +1436,10 @@ public class AirplaneController : MonoBehaviour
         float elevatorValue = (ElevatorValueNoDeadZone * lowPassElevator + elevatorValuePrevious * (1f - lowPassElevator));
         float aircraftXRotation = Mathf.Lerp(-rotationXAngleRange, rotationXAngleRange, elevatorValue);
 
-        Vector3 newLocalRotation = transform.localRotation.eulerAngles;
+        Vector3 currentLocalRotation = transform.localRotation.eulerAngles;
         // The pitch is an offset from the spawn pitch. Example: a range of 20 and a value of 0.5
         // give 0°, so the aircraft holds its spawn pitch.
-        Vector3 targetRotation = new Vector3(-aircraftXRotation + defaultRotationRelative.x, newLocalRotation.y, newLocalRotation.z);
+        Vector3 targetRotation = new Vector3(-aircraftXRotation + defaultRotationRelative.x, currentLocalRotation.y, currentLocalRotation.z);
         Quaternion newRotation = Quaternion.Euler(targetRotation);
         transform.localRotation = newRotation;
 
@@ -1751,8 +1747,8 @@ public class AirplaneController : MonoBehaviour
             {
                 // Translate works in local space and moves the aircraft so the collider's
                 // underside rests on the surface.
-                float newY = (-hitInfo.distance) + frictionCollider.bounds.extents.y;
-                transform.Translate(0, newY, 0);
+                float offsetY = (-hitInfo.distance) + frictionCollider.bounds.extents.y;
+                transform.Translate(0, offsetY, 0);
             }
         }
     }

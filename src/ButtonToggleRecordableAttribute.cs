@@ -21,7 +21,7 @@ public class ButtonToggleRecordableAttribute : RecordableAttribute
     /// <summary>
     /// Forces the very first call to record a step, even while nothing has been clicked.
     /// </summary>
-    private bool firstClickSaved = false;
+    private bool firstStepSaved = false;
 
     public void OnButtonClicked(object sender)
     {
@@ -39,7 +39,7 @@ public class ButtonToggleRecordableAttribute : RecordableAttribute
     {
         // After the first step, repeated identical states return null, so a held button gives one
         // step rather than one per call.
-        if (!firstClickSaved || (wasClicked != previousWasClicked))
+        if (!firstStepSaved || (wasClicked != previousWasClicked))
         {
             RecordingStep step = new RecordingStep();
             step.time = elapsedTime;
@@ -47,7 +47,7 @@ public class ButtonToggleRecordableAttribute : RecordableAttribute
 
             // Both flags are updated only when a step is emitted, which keeps the next comparison
             // against the last saved state.
-            firstClickSaved = true;
+            firstStepSaved = true;
             previousWasClicked = wasClicked;
             return step;
         }
@@ -63,7 +63,7 @@ public class ButtonToggleRecordableAttribute : RecordableAttribute
         base.ResetData();
         wasClicked = false;
         previousWasClicked = false;
-        firstClickSaved = false;
+        firstStepSaved = false;
     }
 
     public override void SetData()
@@ -87,9 +87,7 @@ public class ButtonToggleRecordableAttribute : RecordableAttribute
     public override object GetData()
     {
         // Boxed bool; the playback path returns it without interpolation.
-        bool ret = wasClicked;
-
-        return ret;
+        return wasClicked;
     }
 
     protected override object InterpolatePlaybackData(float elapsedTime, RecordingStep step, RecordingStep nextStep)

@@ -237,12 +237,11 @@ public class InGameCameraController : MonoBehaviour {
     /// </summary>
     private float GetCameraExternalDistance(float defaultDistance, float speed, float initialSpeed)
     {
-        var booster = initialSpeed + minHighSpeedOffset;
-        var boosActivated = booster + maxHighSpeedOffset;
+        var boostStartSpeed = initialSpeed + minHighSpeedOffset;
+        var boostFullSpeed = boostStartSpeed + maxHighSpeedOffset;
         // The denominator is maxHighSpeedOffset. It must stay non-zero or this divides by zero.
-        var boosterFactor = 1-Mathf.Clamp01((boosActivated - speed) / (boosActivated - booster));
-        var val = Mathf.Lerp(defaultDistance, defaultDistance + defaultDistance * maxSpeedDistanceFactor, boosterFactor);
-        return val;
+        var boosterFactor = 1-Mathf.Clamp01((boostFullSpeed - speed) / (boostFullSpeed - boostStartSpeed));
+        return Mathf.Lerp(defaultDistance, defaultDistance + defaultDistance * maxSpeedDistanceFactor, boosterFactor);
     }
 
     /// <summary>

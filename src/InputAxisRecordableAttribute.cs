@@ -10,8 +10,7 @@ public class InputAxisRecordableAttribute : RecordableAttribute
 
     public override object GetData()
     {
-        Vector3 axis = inputController.InputAxis;
-        return axis;
+        return inputController.InputAxis;
     }
 
     protected override object InterpolatePlaybackData(float elapsedTime, RecordingStep step, RecordingStep nextStep)
@@ -31,18 +30,16 @@ public class InputAxisRecordableAttribute : RecordableAttribute
             float relativeTimeInStep = Mathf.Clamp01(elapsedTimeInCurrentStep / stepDuration);
 
             // The unboxing casts require GetData to have stored a Vector3 in each step.
-            Vector3 currentPosition = (Vector3)step.recordable;
-            Vector3 nextPosition = (Vector3)nextStep.recordable;
+            Vector3 currentAxis = (Vector3)step.recordable;
+            Vector3 nextAxis = (Vector3)nextStep.recordable;
 
-            float interpolatedX = Mathf.Lerp(currentPosition.x, nextPosition.x, relativeTimeInStep);
-            float interpolatedY = Mathf.Lerp(currentPosition.y, nextPosition.y, relativeTimeInStep);
-            float interpolatedZ = Mathf.Lerp(currentPosition.z, nextPosition.z, relativeTimeInStep);
+            float interpolatedX = Mathf.Lerp(currentAxis.x, nextAxis.x, relativeTimeInStep);
+            float interpolatedY = Mathf.Lerp(currentAxis.y, nextAxis.y, relativeTimeInStep);
+            float interpolatedZ = Mathf.Lerp(currentAxis.z, nextAxis.z, relativeTimeInStep);
 
             // Every axis is kept within -1..1 whatever values the recording holds.
-            Vector3 resultVector = new Vector3(Mathf.Clamp(interpolatedX, -1, 1), Mathf.Clamp(interpolatedY, -1, 1),
-                                               Mathf.Clamp(interpolatedZ, -1, 1)); 
-
-            return resultVector;
+            return new Vector3(Mathf.Clamp(interpolatedX, -1, 1), Mathf.Clamp(interpolatedY, -1, 1),
+                               Mathf.Clamp(interpolatedZ, -1, 1));
         }
     }
 }
