@@ -218,9 +218,8 @@ public class BalloonSpawner : MonoBehaviour
     public void SpawnBalloon(BalloonCategorySet balloonCategory)
     {
         this.balloonsPanel.gameObject.SetActive(true);
-        int maxBalloons = MaxSpawnableBalloons;
         // Nothing spawns when every balloon object is in use; the key pools are not touched.
-        if (SpawnedBalloons.Count >= maxBalloons)
+        if (SpawnedBalloons.Count >= MaxSpawnableBalloons)
         {
             return;
         }
@@ -303,8 +302,7 @@ public class BalloonSpawner : MonoBehaviour
         // Removed before spawning, so a key is used up even when no balloon object is free.
         this.AvailableGenericLocalizationKeys.RemoveAt(index);
 
-        BalloonController insertedBalloon = SpawnAvailableBalloon(this.genericBalloons, localizationKey);
-        return insertedBalloon;
+        return SpawnAvailableBalloon(this.genericBalloons, localizationKey);
     }
 
     private BalloonController SpawnUnhappyBalloon()
@@ -318,8 +316,7 @@ public class BalloonSpawner : MonoBehaviour
         string localizationKey = AvailableUnhappyLocalizationKeys[index];
         this.AvailableUnhappyLocalizationKeys.RemoveAt(index);
 
-        BalloonController insertedBalloon = SpawnAvailableBalloon(this.genericBalloons, localizationKey);
-        return insertedBalloon;
+        return SpawnAvailableBalloon(this.genericBalloons, localizationKey);
     }
 
     private BalloonController SpawnAngryBalloon()
@@ -333,8 +330,7 @@ public class BalloonSpawner : MonoBehaviour
         string localizationKey = AvailableAngryLocalizationKeys[index];
         this.AvailableAngryLocalizationKeys.RemoveAt(index);
 
-        BalloonController insertedBalloon = SpawnAvailableBalloon(this.genericBalloons, localizationKey);
-        return insertedBalloon;
+        return SpawnAvailableBalloon(this.genericBalloons, localizationKey);
     }
     private BalloonController SpawnSavedBalloon()
     {
@@ -347,8 +343,7 @@ public class BalloonSpawner : MonoBehaviour
         string localizationKey = AvailableSavedLocalizationKeys[index];
         this.AvailableSavedLocalizationKeys.RemoveAt(index);
 
-        BalloonController insertedBalloon = SpawnAvailableBalloon(this.genericBalloons, localizationKey);
-        return insertedBalloon;
+        return SpawnAvailableBalloon(this.genericBalloons, localizationKey);
     }
 
     private BalloonController SpawnDisasterBalloon()
@@ -362,8 +357,7 @@ public class BalloonSpawner : MonoBehaviour
         string localizationKey = AvailableDisasterLocalizationKeys[index];
         this.AvailableDisasterLocalizationKeys.RemoveAt(index);
 
-        BalloonController insertedBalloon = SpawnAvailableBalloon(this.genericBalloons, localizationKey);
-        return insertedBalloon;
+        return SpawnAvailableBalloon(this.genericBalloons, localizationKey);
     }
 
     private BalloonController SpawnAvailableBalloon(List<BalloonController> balloons, string localizationKey)

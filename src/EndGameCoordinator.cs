@@ -39,8 +39,7 @@ public class EndGameCoordinator : GameplayComponent {
     #region Private Ender Game UI
 
     private void ResetEndGameUI() {
-        EndGameUIController endGameController = Controller.EndGameUIController;
-        endGameController.ResetUI();
+        Controller.EndGameUIController.ResetUI();
     }
 
     #endregion
@@ -121,9 +120,9 @@ public class EndGameCoordinator : GameplayComponent {
 
         if (score.PitchAngleImpact != 0){
             // A positive PitchDelta is shown with "-", and any other value with "+".
-            string Pitch = score.PitchDelta > 0 ? "-" : "+";
+            string PitchSign = score.PitchDelta > 0 ? "-" : "+";
             PitchUI.DescriptionLabel.text += " ("
-                + String.Format("{0}{1}{2}", Pitch, score.PitchAngleImpact, (char)(176))
+                + String.Format("{0}{1}{2}", PitchSign, score.PitchAngleImpact, (char)(176))
                 + "):";
             PitchUI.PointsLabel.text = GetScoreTextFromPoints("-", score.PitchErrorPoints);
         } else {
@@ -393,8 +392,8 @@ public class EndGameCoordinator : GameplayComponent {
             if (licenseSet.Equals(LicenseSet.None)) {
                 continue;
             }
-            LicenseConfigs lossconfigs = PlayerStatisticsController.MainController.GetLicenseConfigsFromSet(licenseSet);
-            if (!statistics.ActiveLicenses.Contains(licenseSet) && playerPoints >= lossconfigs.poitsToUnlock) {
+            LicenseConfigs licenseConfigs = PlayerStatisticsController.MainController.GetLicenseConfigsFromSet(licenseSet);
+            if (!statistics.ActiveLicenses.Contains(licenseSet) && playerPoints >= licenseConfigs.poitsToUnlock) {
                 statistics.ActiveLicenses.Add(licenseSet);
             }
         }
@@ -408,8 +407,7 @@ public class EndGameCoordinator : GameplayComponent {
         retryPenalty = retryPenalty > 900 ? 1500 : retryPenalty;
 
         // Experience never goes negative: a penalty larger than the score earns 0.
-        int earned = Mathf.Clamp(scorePoints - retryPenalty, 0, int.MaxValue);
-        return earned;
+        return Mathf.Clamp(scorePoints - retryPenalty, 0, int.MaxValue);
     }
 
     private DriverClassSet GetPlayerClass(PlayerStatistics statistics) {

@@ -56,8 +56,8 @@ public class JSONObject
             b = (bool)obj;
         } else if(obj is List<object>) {
             type = Type.ARRAY;
-            List<object> tmp = obj as List<object>;
-            foreach (object o in tmp) {
+            List<object> items = obj as List<object>;
+            foreach (object o in items) {
                 JSONObject j = new JSONObject(o);
                 list.Add(j);
             }
@@ -65,9 +65,9 @@ public class JSONObject
             // Null stays NULL; anything else becomes an OBJECT, left empty for a value that is not a
             // dictionary.
             type = obj == null ? Type.NULL : Type.OBJECT;
-            Dictionary<string, object> tmp = obj as Dictionary<string, object>;
-            if(tmp == null) return;
-            foreach (KeyValuePair<string, object> kvp in tmp) {
+            Dictionary<string, object> fields = obj as Dictionary<string, object>;
+            if(fields == null) return;
+            foreach (KeyValuePair<string, object> kvp in fields) {
                 JSONObject j = new JSONObject(kvp.Value);
                 dict[kvp.Key] = j;
             }
@@ -115,10 +115,10 @@ public class JSONObject
         return null;
     }
     public void Add(bool val) {
-        Add(new JSONObject((object)val));
+        Add(new JSONObject(val));
     }
     public void Add(float val) {
-        Add(new JSONObject((object)val));
+        Add(new JSONObject(val));
     }
     public void Add(string val) {
         Add(new JSONObject((object)val));
@@ -132,13 +132,13 @@ public class JSONObject
     }
 
     public void AddField(string name, bool val) {
-        AddField(name, new JSONObject((object)val));
+        AddField(name, new JSONObject(val));
     }
     public void AddField(string name, float val) {
-        AddField(name, new JSONObject((object)val));
+        AddField(name, new JSONObject(val));
     }
     public void AddField(string name, int val) {
-        AddField(name, new JSONObject((object)val));
+        AddField(name, new JSONObject(val));
     }
     public void AddField(string name, string val) {
         AddField(name, new JSONObject((object)val));

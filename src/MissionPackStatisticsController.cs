@@ -180,9 +180,7 @@ public class MissionPackStatisticsController : MonoBehaviour
 	/// </summary>
 	public MissionPackStatistics GetMissionPackStatistics(int missionPackIndex)
 	{
-		MissionPackStatistics resultStatistics = MissionPacks[missionPackIndex];
-
-		return resultStatistics;
+		return MissionPacks[missionPackIndex];
 	}
 
 	public MissionPackStatistics GetMissionPackStatisticsFromSet(MissionPackSet missionPackSet)
@@ -327,16 +325,16 @@ public class MissionPackStatisticsController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Same rule as in UpdateStatisticsForMissionPack, despite the name: landingsFull is true when
-	/// the pack is not yet full. Runs on the raw field, so missionPacks must already be loaded.
+	/// Same rule as in UpdateStatisticsForMissionPack. Runs on the raw field, so missionPacks must
+	/// already be loaded.
 	/// </summary>
 	private void ClampActiveLandings()
 	{
 		foreach(MissionPackStatistics stat in missionPacks)
 		{
 			int maxLandingsUnlocked = RemoteConfiguration.MainController.GetLandingsMax(stat);
-			bool landingsFull = stat.LandingsUnlocked < maxLandingsUnlocked;
-			if(landingsFull==true)
+			bool landingsNotFull = stat.LandingsUnlocked < maxLandingsUnlocked;
+			if(landingsNotFull==true)
 			{
 				stat.MaxLandingsUnlocked = maxLandingsUnlocked;
 			}

@@ -96,8 +96,8 @@ public class PlayerPrefsConfigController : MonoBehaviour
             if (mainController == null)
             {
                 GameObject prefab = Resources.Load("Prefabs/Configs/InGameConfigs") as GameObject;
-                GameObject temp = (GameObject)Instantiate(prefab, Vector3.zero, Quaternion.identity);
-                mainController = temp.GetComponent<PlayerPrefsConfigController>();
+                GameObject instance = Instantiate(prefab, Vector3.zero, Quaternion.identity);
+                mainController = instance.GetComponent<PlayerPrefsConfigController>();
             }
             return mainController;
         }
