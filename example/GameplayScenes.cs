@@ -43,7 +43,6 @@ namespace Example
             }
 
             AirplaneController airplane = scene.Root<AirplaneController>(typeof(AircraftPhysics), typeof(FlapsFailure), typeof(AirplaneGameplayCoordinator));
-            Transform body = airplane.transform;
             // The wheels touch the runway only; the fuselage, 0.5 m higher, crashes on the ground.
             CollidableTrigger wheels = Get<CollidableTrigger>(airplane, "groundTrigger");
             Shape(wheels.gameObject.AddComponent<BoxCollider>(), new Vector3(0f, -1.1f, 0f), new Vector3(2f, 0.2f, 4f), true);
